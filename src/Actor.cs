@@ -883,7 +883,7 @@ public abstract class Actor :MonoBehaviour
     /// Activates the named body and hides the rest; an unknown name hides every body and returns an
     /// empty list.
     /// </summary>
-    public List<ColorTemplate> ChangeModel(string bodyname,out bool isunclock,bool isSave =true)
+    public List<ColorTemplate> ChangeModel(string bodyname,out bool isunclock,bool needEvent =true)
     {
         isunclock = false;
         
@@ -905,7 +905,7 @@ public abstract class Actor :MonoBehaviour
                 isunclock = GameArchives.IsUnclockObj(lis_BodyData[i].BodyName);
                 // Non-short-circuit & is used, but both sides are plain bools so the result is the
                 // same as &&.
-                if (!_isAiPlayer & isunclock && isSave)
+                if (!_isAiPlayer & isunclock && needEvent)
                 {
                     GameArchives.SetSelectModel(Model_Index, lis_BodyData[i].ActorTempKey);
                 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MHLab.Timeline;
 using System;
 using UnityEngine.UI;
 

@@ -1,0 +1,7 @@
+//对象池类型
+public enum PoolType
+{
+    UI,
+    Effect,
+    Bomm,
+}

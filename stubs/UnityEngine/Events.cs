@@ -1,0 +1,198 @@
+// Stand-in for the Unity engine (UnityEngine.Events, UnityEngine.EventSystems): UnityEvent, UnityAction, the
+// pointer event data and handler interfaces, UIBehaviour, and EventSystem taking the host's touches. Plain.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+	public abstract class UnityEventBase
+	{
+		protected readonly List<Delegate> calls = new List<Delegate>();
+		public void RemoveAllListeners() { calls.Clear(); }
+		public int GetPersistentEventCount() { return 0; }
+		// listeners added or removed while invoking take effect on the next Invoke, as in Unity
+		protected Delegate[] Snapshot() { return calls.ToArray(); }
+	}
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) { calls.Add(call); }
+		public void RemoveListener(UnityAction call) { calls.Remove(call); }
+		public void Invoke() { foreach (var d in Snapshot()) ((UnityAction)d)(); }
+	}
+
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
+		public void Invoke(T0 arg0) { foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0); }
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1> call) { calls.Add(call); }
+		public void RemoveListener(UnityAction<T0, T1> call) { calls.Remove(call); }
+		public void Invoke(T0 arg0, T1 arg1) { foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public class UIBehaviour : MonoBehaviour
+	{
+		public virtual bool IsActive() { return enabled && gameObject.activeInHierarchy; }
+	}
+
+	public class BaseEventData
+	{
+		public bool used { get; private set; }
+		public void Use() { used = true; }
+	}
+
+	public struct RaycastResult
+	{
+		public GameObject gameObject;
+		public Vector3 worldPosition;
+		public Vector2 screenPosition;
+	}
+
+	public class PointerEventData : BaseEventData
+	{
+		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public Vector2 position, delta, pressPosition;
+		public int pointerId;
+		public InputButton button;
+		public int clickCount;
+		public float clickTime;
+		public bool dragging, eligibleForClick;
+		public GameObject pointerEnter, pointerPress, rawPointerPress, pointerDrag;
+		public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
+		public Camera pressEventCamera, enterEventCamera;  // null: screen-space overlay canvas
+		public List<GameObject> hovered = new List<GameObject>();
+	}
+
+	// Delivers the host's touches (screen pixels, 1080 x 1920) the way Unity's input module does.
+	public static class EventSystem
+	{
+		static bool Receives(Component c)
+		{
+			var b = c as Behaviour;
+			return b == null || (b.enabled && b.gameObject.activeInHierarchy);
+		}
+
+		// calls the handlers of type T on go; true when there was one
+		static bool Execute<T>(GameObject go, PointerEventData e, Action<T, PointerEventData> f) where T : class
+		{
+			if (go == null) return false;
+			bool any = false;
+			foreach (var c in go.GetComponents<Component>())
+				if (c is T h && Receives(c)) { f(h, e); any = true; }
+			return any;
+		}
+
+		// go or its nearest ancestor that has a handler of type T
+		static GameObject HandlerOf<T>(GameObject go) where T : class
+		{
+			for (Transform t = go == null ? null : go.transform; t != null; t = t.parent)
+				foreach (var c in t.gameObject.GetComponents<Component>())
+					if (c is T && Receives(c)) return t.gameObject;
+			return null;
+		}
+
+		// a hidden or closed panel (CanvasGroup.blocksRaycasts false above it) is not hit
+		static bool Hittable(GameObject go)
+		{
+			if (go == null || !go.activeInHierarchy) return false;
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				var g = t.GetComponent<CanvasGroup>();
+				if (g != null && g.enabled)
+				{
+					if (!g.blocksRaycasts) return false;
+					if (g.ignoreParentGroups) break;
+				}
+			}
+			return true;
+		}
+
+		static PointerEventData Press(GameObject target, Vector2 at, out bool any)
+		{
+			var e = new PointerEventData { position = at, pressPosition = at, pointerId = 0, eligibleForClick = true, clickTime = Time.unscaledTime };
+			e.pointerCurrentRaycast = e.pointerPressRaycast = new RaycastResult { gameObject = target, worldPosition = target.transform.position, screenPosition = at };
+			for (Transform t = target.transform; t != null; t = t.parent)
+				if (Execute<IPointerEnterHandler>(t.gameObject, e, (h, d) => h.OnPointerEnter(d))) e.hovered.Add(t.gameObject);
+			e.pointerEnter = target;
+			e.rawPointerPress = target;
+			GameObject down = HandlerOf<IPointerDownHandler>(target);
+			any = Execute<IPointerDownHandler>(down, e, (h, d) => h.OnPointerDown(d));
+			e.pointerPress = down ?? HandlerOf<IPointerClickHandler>(target);
+			return e;
+		}
+
+		static bool Release(PointerEventData e)
+		{
+			bool any = Execute<IPointerUpHandler>(e.pointerPress, e, (h, d) => h.OnPointerUp(d));
+			foreach (var go in e.hovered) Execute<IPointerExitHandler>(go, e, (h, d) => h.OnPointerExit(d));
+			e.pointerEnter = null;
+			return any;
+		}
+
+		public static bool Tap(GameObject target)
+		{
+			if (!Hittable(target)) return false;
+			var e = Press(target, RectTransformUtility.ScreenOf(target.transform), out bool any);
+			any |= Release(e);
+			GameObject click = HandlerOf<IPointerClickHandler>(target);
+			if (click != null && click == e.pointerPress)
+			{
+				e.clickCount = 1;
+				any |= Execute<IPointerClickHandler>(click, e, (h, d) => h.OnPointerClick(d));
+			}
+			e.pointerPress = null;
+			return any;
+		}
+
+		public static bool Drag(GameObject target, Vector2[] screenPoints)
+		{
+			if (!Hittable(target) || screenPoints == null || screenPoints.Length == 0) return false;
+			var e = Press(target, screenPoints[0], out bool any);
+			e.eligibleForClick = false;
+			e.pointerDrag = HandlerOf<IDragHandler>(target);
+			if (e.pointerDrag != null)
+			{
+				e.dragging = true;
+				any |= Execute<IBeginDragHandler>(e.pointerDrag, e, (h, d) => h.OnBeginDrag(d));
+				foreach (var p in screenPoints)
+				{
+					e.delta = p - e.position;
+					e.position = p;
+					e.pointerCurrentRaycast.screenPosition = p;
+					Execute<IDragHandler>(e.pointerDrag, e, (h, d) => h.OnDrag(d));
+				}
+				e.delta = Vector2.zero;
+				Execute<IEndDragHandler>(e.pointerDrag, e, (h, d) => h.OnEndDrag(d));
+				e.dragging = false;
+				any = true;
+			}
+			any |= Release(e);
+			return any;
+		}
+	}
+}
