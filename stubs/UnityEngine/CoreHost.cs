@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get { return sInFixed ? fixedDeltaTime : sDelta; } }
 		public static float unscaledDeltaTime { get { return sUnscaledDelta; } }
-		public static float smoothDeltaTime { get { return sDelta; } }
 		public static float time { get { return (float)sTime; } }
 		public static float unscaledTime { get { return (float)sUnscaled; } }
 		// Game time, not the wall clock: runs are repeatable.
@@ -138,7 +137,6 @@ namespace UnityEngine
 					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.ContainsGenericParameters) { m = new Msg(mi); break; }
 			return byName[name] = m;
 		}
-		internal static bool Has(object target, string name) { return Find(target.GetType(), name) != null; }
 		// The per-frame messages of a component's type, cached on the component.
 		static Msg Hot(Component c, int i)
 		{

@@ -100,8 +100,7 @@ namespace UnityEngine
 					if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters && (!sTypes.ContainsKey(t.Name) || t.Namespace == null))
 						sTypes[t.Name] = t;
 			}
-			if (sTypes.TryGetValue(name, out Type r)) return r;
-			throw new Exception("no component type named " + name);
+			return sTypes.TryGetValue(name, out Type r) ? r : null;
 		}
 
 		internal static List<GameObject> Build(IEnumerable<JsonElement> views, string defaultName = "GameObject")
@@ -132,6 +131,7 @@ namespace UnityEngine
 				foreach (JsonElement cj in e.EnumerateArray())
 				{
 					Type t = FindType(cj.GetProperty("type").GetString());
+					if (t == null) { Console.Error.WriteLine("[Loader] " + go.mName + ": no component type " + cj.GetProperty("type")); continue; }
 					// Reuse a component already there (the Transform, one added by RequireComponent) once.
 					Component c = go.mComps.Find(x => x.GetType() == t && !claimed.Contains(x)) ?? go.AddComponent(t);
 					claimed.Add(c);
@@ -307,7 +307,7 @@ namespace UnityEngine
 				bool engine = IsEngine(t);
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || !engine && (f.IsInitOnly || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || !engine && (f.IsInitOnly || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) continue;
 					if (Copy(f.GetValue(from), engine, map, out object v)) f.SetValue(to, v);
 				}
 			}

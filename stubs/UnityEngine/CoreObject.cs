@@ -48,27 +48,13 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays, false, default, default); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, true, true, position, rotation); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, true, true, position, rotation); }
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, true, false, default, default); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, false, default, default); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Cloner.Clone(original, parent, worldPositionStays, false, default, default); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, true, true, position, rotation); }
 
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (GameObject go in Engine.World.ToArray())
-			{
-				if (!go.activeInHierarchy) continue;
-				if (type == typeof(GameObject)) return go;
-				foreach (Component c in go.mComps) if (type.IsInstanceOfType(c)) return c;
-			}
-			return null;
-		}
+		public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var r = new List<Object>();
-			foreach (GameObject go in Engine.World.ToArray())
+			foreach (GameObject go in Engine.World)
 			{
 				if (!go.activeInHierarchy) continue;
 				if (type == typeof(GameObject)) r.Add(go);
