@@ -736,12 +736,12 @@ public class GameArchives
     /// <returns></returns>
     public static bool IsUnclockObj(string key)
     {
-        return true;
+        return PlayerPrefs.GetInt("UnClock-" + key, 0) == 1;
     }
 
     public static bool IsUnclockEffect(string key)
     {
-        return true;
+        return PlayerPrefs.GetInt("UnClockEffect-" + key, 0) == 1;
     }
     /// <summary>
     /// 更新解锁数据，玩家升级信息
@@ -1038,7 +1038,7 @@ public class GameArchives
     /// <param name="count"></param>
     public static void UseGold(int count, int from)
     {
-        GoldCount += count;
+        GoldCount -= count;
     }
 
     /// <summary>
