@@ -20,6 +20,7 @@ public class GameScene : SceneBase
         GameArchives.Init();
         sPlayerActor = Singleton<ActorManager>.Instance.CreateActor(0).GetComponent<PlayerActor>();
         AddMode((int)ModeType.Home, gameObject.AddComponent<HomeMode>());
+        AddMode((int)ModeType.Round, gameObject.AddComponent<RoundMode>());
     }
 
     private void Start()

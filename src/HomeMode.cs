@@ -23,6 +23,11 @@ public class HomeMode : SceneModeProxy<GameScene>
             panel.sPlayerActor = player;
             panel.ED_OnClickPlay = () => Main.ChangeMode((int)GameScene.ModeType.Round);
         });
+        // Every third showing of the home screen offers a locked shop item as a trial.
+        if (++GameArchives.s_play_timeCount % 3 == 0 && ShopTemplate.Lis().Exists(t => t.ItemType == 1 ? !GameArchives.IsUnclockObj(ActorTemplate.Tem(t.ModelName).ModelName) : !GameArchives.IsUnclockEffect(t.ModelName)))
+        {
+            PanelManager.Create<ProbationPanel>("UI/Prefabs/ProbationPanel", GameObject.Find("Canvas"), panel => panel.sPlayerActor = player);
+        }
     }
 
     public override void OnModeExit(MT.LiteFSMState fsm)

@@ -38,7 +38,8 @@ public class PoolManager : Singleton<PoolManager>
         {
             GameObject prefab = Resources.Load<GameObject>(path);
             go = parent != null ? Instantiate(prefab, parent.transform) : Instantiate(prefab);
-            go.name = path;
+            // Panels keep their own name (Canvas/HomePanel/...); effects and bombs are named by path.
+            go.name = type == PoolType.UI ? prefab.name : path;
             Dic_Path[go] = path;
             Dic_Use[go] = 0;
         }

@@ -39,6 +39,27 @@ static class GameWorld
         }
         TimerManager.timerList.Clear();
         SetStatic(typeof(GameApplication), "_instance", null);
+        SetStatic(typeof(HomePanel), "sIsAutoSignIn", false);
+        GameArchives.s_play_timeCount = 0;
+        GameArchives.IsProbationPlayer = GameArchives.IsProbationBomb = false;
+        // Sound2D's statics as a new process has them (mute re-read from the profile, no sources).
+        typeof(Sound2D).TypeInitializer.Invoke(null, null);
+    }
+
+    /// <summary>
+    /// The player's start: the first scene (GameApplication), the loading scene, the game scene, and
+    /// frames until the home screen has shown. signIn: let the sign-in calendar open by itself.
+    /// </summary>
+    public static void StartGame(bool signIn = false)
+    {
+        GameApplication.StartupScene = "GameScene";
+        RemoteSettings.Values["isopen_signin"] = signIn;
+        EngineHost.LoadFirstScene("Main");
+        for (int i = 0; i < 300 && UnityEngine.Object.FindObjectOfType<HomePanel>() == null; i++)
+        {
+            EngineHost.Step();
+        }
+        EngineHost.Step();
     }
 
     public static void SetStatic(Type type, string name, object value)

@@ -169,7 +169,8 @@ namespace UnityEngine.EventSystems
 			return any;
 		}
 
-		public static bool Drag(GameObject target, Vector2[] screenPoints)
+		// afterPoint (the host's hook): runs after each point while the pointer is still held, e.g. to run frames.
+		public static bool Drag(GameObject target, Vector2[] screenPoints, Action afterPoint = null)
 		{
 			if (!Hittable(target) || screenPoints == null || screenPoints.Length == 0) return false;
 			var e = Press(target, screenPoints[0], out bool any);
@@ -185,6 +186,7 @@ namespace UnityEngine.EventSystems
 					e.position = p;
 					e.pointerCurrentRaycast.screenPosition = p;
 					Execute<IDragHandler>(e.pointerDrag, e, (h, d) => h.OnDrag(d));
+					afterPoint?.Invoke();
 				}
 				e.delta = Vector2.zero;
 				Execute<IEndDragHandler>(e.pointerDrag, e, (h, d) => h.OnEndDrag(d));
