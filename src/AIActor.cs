@@ -387,9 +387,9 @@ public class AIActor : Actor
         Vector3 pos=transform.position;
         pos.y=tager.transform.position.y;
 
-        // The reference point is pos minus right, while EludeSomething uses pos plus right, so the
-        // two angles are measured from opposite axes.
-        float angle=UGUITools.GetAngleMax(pos-Vector3.right,pos,tager.position);
+        // Measured from pos plus right, as in EludeSomething: the yaw whose right (the way the
+        // actor walks) faces the target.
+        float angle=UGUITools.GetAngleMax(pos+Vector3.right,pos,tager.position);
 
         PlayerAnger=Quaternion.Euler(0, angle, 0);
     }

@@ -13,7 +13,8 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		static readonly Dictionary<string, Object> sCache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+		// By exact path: the game loads both "Gold/Gold" (a coin) and "gold/gold" (an effect).
+		static readonly Dictionary<string, Object> sCache = new Dictionary<string, Object>();
 		static Dictionary<string, string> sIndex;
 		internal static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 		internal static void Clear() { sCache.Clear(); sIndex = null; }
