@@ -187,7 +187,7 @@ namespace UnityEngine
 			if ((object)a == null || (object)b == null) return 0;
 			foreach (Joint j in joints)
 			{
-				object x = j.Body, y = j.connectedBody;
+				Rigidbody x = j.Body, y = j.connectedBody;
 				if (x == a && y == b || x == b && y == a) return j.enableCollision ? 1 : 2;
 			}
 			return 0;
