@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
@@ -16,7 +17,9 @@ namespace UnityEngine
 		// By exact path: the game loads both "Gold/Gold" (a coin) and "gold/gold" (an effect).
 		static readonly Dictionary<string, Object> sCache = new Dictionary<string, Object>();
 		static Dictionary<string, string> sIndex;
-		internal static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+		// The game's src/ folder, recorded by Game.csproj at build time.
+		internal static readonly string Assets = typeof(Resources).Assembly.GetCustomAttributes<System.Reflection.AssemblyMetadataAttribute>().First(a => a.Key == "AssetsFolder").Value;
+		internal static string Root { get { return Path.Combine(Assets, "Resources"); } }
 		internal static void Clear() { sCache.Clear(); sIndex = null; }
 
 		// Unity's resource paths ignore case; so does this.
@@ -405,7 +408,7 @@ namespace UnityEngine.SceneManagement
 		}
 		internal static void LoadNow(string sceneName)
 		{
-			string file = Path.Combine(AppContext.BaseDirectory, "Scenes", sceneName + ".json");
+			string file = Path.Combine(Resources.Assets, "Scenes", sceneName + ".json");
 			if (!File.Exists(file)) throw new FileNotFoundException("Scene '" + sceneName + "' couldn't be loaded", file);
 			using (JsonDocument doc = Loader.Parse(file))
 			{
