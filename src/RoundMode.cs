@@ -185,8 +185,15 @@ public class RoundMode : SceneModeProxy<GameScene>
         actor.transform.position = pos;
         actor.PlayerAnger = Quaternion.Euler(0, UGUITools.GetAngleMax(pos + Vector3.right, pos, Vector3.zero), 0);
         actor.transform.rotation = actor.PlayerAnger;
-        actor.ED_OnDeath = sScore.OnDeath;
+        actor.ED_OnDeath = OnDeath;
         sScore.Join(actor);
+    }
+
+    //淘汰: 计分, 出局的 AI 离开 ActorManager, 不再被选为目标
+    private void OnDeath(Actor actor)
+    {
+        sScore.OnDeath(actor);
+        if (actor != Main.sPlayerActor) Singleton<ActorManager>.Instance.RemoveActor(actor._uid);
     }
 
     //玩家跨局保留: 回到可操作的初始状态
@@ -209,6 +216,7 @@ public class RoundMode : SceneModeProxy<GameScene>
         if (mHandlePanel) mHandlePanel.DirectDestroy();
         foreach (Actor actor in sScore.Lis_Actors)
         {
+            if (!actor) continue;
             actor.TransState(ActorStateType.Idle);
             actor._isGameEnd = true;
             actor.HideHUD();
@@ -250,7 +258,7 @@ public class RoundMode : SceneModeProxy<GameScene>
         // Hidden at once: until destroyed at the frame's end they would still push the player.
         foreach (Actor actor in sScore.Lis_Actors)
         {
-            if (actor == player) continue;
+            if (actor == player || !actor) continue;
             actor.gameObject.SetActive(false);
             Singleton<ActorManager>.Instance.RemoveActor(actor._uid);
         }

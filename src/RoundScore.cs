@@ -59,7 +59,8 @@ public class RoundScore
         }
         Lis_Dead.Add(actor);
         Actor killer = actor.ActivatePlayer;
-        if (killer != null && killer != actor && Dic_Kill.ContainsKey(killer._uid))
+        // A knocked-out killer is destroyed (RoundMode.OnDeath) and keeps its knock-out.
+        if ((object)killer != null && killer != actor && Dic_Kill.ContainsKey(killer._uid))
         {
             Dic_Kill[killer._uid]++;
             Dic_Score[killer._uid] += GameSetting.Instance.KillScore;

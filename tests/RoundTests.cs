@@ -93,8 +93,11 @@ public class RoundTests
         Assert.True(player._isStartGame);
         Stick(540, 600, 1);
         Assert.InRange(player.transform.position.z, 0, 1);
+        // A drag is raised only once the pointer moved: no first step "up" at the press point.
+        float z = player.transform.position.z;
         Stick(740, 400, 1);
         Assert.InRange(player.transform.position.x, 1, 2);
+        Assert.InRange(player.transform.position.z, z - 0.05f, z + 0.05f);
         Assert.Same(player.gameObject, Camera.main.GetComponent<CameraMove>().Target);
         Assert.Empty(EngineHost.Errors);
     }
@@ -330,9 +333,17 @@ public class RoundTests
         PushOut(ais[0], ais[1]);
         Assert.False(mode.sScore.IsEnd);
         Assert.Equal(1, mode.sScore.Dic_Kill[ais[1]._uid]);
+        // Out of ActorManager: no AI picks it as its target any more.
+        ActorManager actors = Singleton<ActorManager>.Instance;
+        Assert.Null(actors.GetActor(ais[0]._uid));
+        for (int i = 0; i < 50; i++) Assert.NotSame(ais[0], actors.GetRangeActor(ais[1]._uid, -1));
+        Assert.Same(player, actors.GetActor(player._uid));
         // Its own blast is no knock-out.
         PushOut(ais[2], ais[2]);
         Assert.Equal(0, mode.sScore.Dic_Kill[ais[2]._uid]);
+        // A knocked-out (destroyed) AI keeps the knock-outs of its blasts.
+        PushOut(ais[3], ais[0]);
+        Assert.Equal(1, mode.sScore.Dic_Kill[ais[0]._uid]);
         mode.sScore.OnBombHit(true, player._uid);
         mode.sScore.OnBombHit(false, player._uid);
         PushOut(player);
@@ -340,11 +351,11 @@ public class RoundTests
         Assert.False(mode.sScore.IsWin);
         Assert.Equal(GameSetting.Instance.HitScore, GameArchives.PlayerExp);
         PushOut(ais[1]);
-        Assert.Equal(3, GameArchives.s_deathActorList.Count);
+        Assert.Equal(4, GameArchives.s_deathActorList.Count);
         Assert.Equal(GameSetting.Instance.HitScore, GameArchives.PlayerExp);
         EngineHost.Run(2);
         Assert.Equal("Defeated", Text("Canvas/WinPanel/tx_title"));
-        Assert.Equal(player._name, Text("Canvas/WinPanel/List/Rank_" + (ais.Length - 2) + "/tx_name"));
+        Assert.Equal(player._name, Text("Canvas/WinPanel/List/Rank_" + (ais.Length - 3) + "/tx_name"));
         Assert.Null(GameObject.Find("Canvas/HandlePanel"));
         Assert.Null(GameObject.Find("Canvas/GemFlyPanel"));
         Assert.Equal(0, GameArchives.GoldCount);

@@ -182,10 +182,14 @@ namespace UnityEngine.EventSystems
 				any |= Execute<IBeginDragHandler>(e.pointerDrag, e, (h, d) => h.OnBeginDrag(d));
 				foreach (var p in screenPoints)
 				{
-					e.delta = p - e.position;
-					e.position = p;
-					e.pointerCurrentRaycast.screenPosition = p;
-					Execute<IDragHandler>(e.pointerDrag, e, (h, d) => h.OnDrag(d));
+					// As in Unity, a drag is raised only once the pointer has moved.
+					if (p != e.position)
+					{
+						e.delta = p - e.position;
+						e.position = p;
+						e.pointerCurrentRaycast.screenPosition = p;
+						Execute<IDragHandler>(e.pointerDrag, e, (h, d) => h.OnDrag(d));
+					}
 					afterPoint?.Invoke();
 				}
 				e.delta = Vector2.zero;
