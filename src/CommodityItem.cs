@@ -61,9 +61,21 @@ public class CommodityItem : MonoBehaviour
 		}
 	}
 
-	private string AdsKey => "GA-ShopAds-" + mTemp.key;
+	private string AdsKey
+	{
+		get
+		{
+			return "GA-ShopAds-" + mTemp.key;
+		}
+	}
 
-	private int AdsCount => PlayerPrefs.GetInt(AdsKey, 0);
+	private int AdsCount
+	{
+		get
+		{
+			return PlayerPrefs.GetInt(AdsKey, 0);
+		}
+	}
 
 	private void Awake()
 	{

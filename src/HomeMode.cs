@@ -24,10 +24,27 @@ public class HomeMode : SceneModeProxy<GameScene>
             panel.ED_OnClickPlay = () => Main.ChangeMode((int)GameScene.ModeType.Round);
         });
         // Every third showing of the home screen offers a locked shop item as a trial.
-        if (++GameArchives.s_play_timeCount % 3 == 0 && ShopTemplate.Lis().Exists(t => t.ItemType == 1 ? !GameArchives.IsUnclockObj(ActorTemplate.Tem(t.ModelName).ModelName) : !GameArchives.IsUnclockEffect(t.ModelName)))
+        if (++GameArchives.s_play_timeCount % 3 == 0 && HasLockedItem())
         {
             PanelManager.Create<ProbationPanel>("UI/Prefabs/ProbationPanel", GameObject.Find("Canvas"), panel => panel.sPlayerActor = player);
         }
+    }
+
+    //商店里还有未解锁的角色或特效
+    private bool HasLockedItem()
+    {
+        foreach (ShopTemplate temp in ShopTemplate.Lis())
+        {
+            if (temp.ItemType == 1)
+            {
+                if (!GameArchives.IsUnclockObj(ActorTemplate.Tem(temp.ModelName).ModelName)) return true;
+            }
+            else if (!GameArchives.IsUnclockEffect(temp.ModelName))
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public override void OnModeExit(MT.LiteFSMState fsm)

@@ -25,9 +25,6 @@ namespace MT
         //当前状态
         public int CurrentState { get; private set; } = None;
 
-        //上一个状态
-        public int PreviousState { get; private set; } = None;
-
         public void AddState(int id, StateCallback onEnter, StateCallback onUpdate, StateCallback onExit)
         {
             Dic_State[id] = new State { OnEnter = onEnter, OnUpdate = onUpdate, OnExit = onExit };
@@ -45,7 +42,6 @@ namespace MT
             {
                 cur.OnExit(this);
             }
-            PreviousState = CurrentState;
             CurrentState = id;
             if (next.OnEnter != null)
             {

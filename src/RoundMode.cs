@@ -24,7 +24,8 @@ public class RoundMode : SceneModeProxy<GameScene>
     private float mBombTime, mStartTime;
     private Vector3[] mGuidePos;
     private float[] mGuideWait;
-    private (float, float, float, float, Vector3, float) mCamHome;
+    private float mCamHeight, mCamMaxHeight, mCamDistance, mCamMinDistance, mCamAngle;
+    private Vector3 mCamOffset;
 
     public override void OnModeEnter(MT.LiteFSMState fsm)
     {
@@ -55,14 +56,18 @@ public class RoundMode : SceneModeProxy<GameScene>
             ai._isGuidance = IsGuidance;
             ai.PlayerUid = player._uid;
             ai.GradeDifficulty = grade;
-            ai.ChangeModel(out bool _, Random.Range(0, ActorTemplate.Lis().Count));
             if (IsGuidance) ai.SendMessage("UpdateGuideHp");
             Place(ai, IsGuidance ? new Vector3(0, 0, 5) : Circle(uid, count + 1));
         }
         foreach (Actor actor in sScore.Lis_Actors) actor.CreateHUDPanel();
 
         CameraMove cam = Camera.main.GetComponent<CameraMove>();
-        mCamHome = (cam.Height, cam.MaxHeight, cam.Distance, cam.MinDistance, cam.TargetOffset, cam.Angle);
+        mCamHeight = cam.Height;
+        mCamMaxHeight = cam.MaxHeight;
+        mCamDistance = cam.Distance;
+        mCamMinDistance = cam.MinDistance;
+        mCamOffset = cam.TargetOffset;
+        mCamAngle = cam.Angle;
         // Behind the player along -z, looking along +z (the stick's screen directions).
         cam.Height = cam.MaxHeight = sMap.CamareHeigth;
         cam.Distance = cam.MinDistance = -sMap.CamareOffectZ;
@@ -278,7 +283,12 @@ public class RoundMode : SceneModeProxy<GameScene>
         Destroy(mMap);
         if (mStage) mStage.SetActive(true);
         CameraMove cam = Camera.main.GetComponent<CameraMove>();
-        (cam.Height, cam.MaxHeight, cam.Distance, cam.MinDistance, cam.TargetOffset, cam.Angle) = mCamHome;
+        cam.Height = mCamHeight;
+        cam.MaxHeight = mCamMaxHeight;
+        cam.Distance = mCamDistance;
+        cam.MinDistance = mCamMinDistance;
+        cam.TargetOffset = mCamOffset;
+        cam.Angle = mCamAngle;
     }
 
     private static void Drop(GameObject go)

@@ -3,6 +3,8 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -60,6 +62,22 @@ static class GameWorld
             EngineHost.Step();
         }
         EngineHost.Step();
+    }
+
+    public static void Tap(string path)
+    {
+        Assert.True(EventSystem.Tap(GameObject.Find(path)), path);
+        EngineHost.Step();
+    }
+
+    public static T Get<T>(string path) where T : Component
+    {
+        return GameObject.Find(path).GetComponent<T>();
+    }
+
+    public static string Text(string path)
+    {
+        return Get<Text>(path).text;
     }
 
     public static void SetStatic(Type type, string name, object value)

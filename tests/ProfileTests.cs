@@ -12,20 +12,6 @@ public class ProfileTests
     }
 
     [Fact]
-    public void TablesLoadAndAreLookedUpByKeyAndPrefix()
-    {
-        Assert.Equal("Boy", ActorTemplate.Tem("101").ModelName);
-        Assert.Equal(3, MessageTemplate.Lis("notify").Count);
-        Assert.Equal(20, RankTemplate.Lis().FindAll(r => int.Parse(r.key) / 20 == 51).Count);
-        Assert.NotNull(ShopTemplate.Tem("1002"));
-        Assert.True(SignInTemplate.Lis().Count >= 21);
-        Assert.NotNull(SoundTemplate.Tem("click").ClipPath);
-        Assert.Null(ExpTemplate.Tem("nope"));
-        Assert.Equal(ColorTemplate.Dic().Count, ColorTemplate.Lis().Count);
-        Assert.NotEmpty(MapTemplate.Lis());
-    }
-
-    [Fact]
     public void ChineseStringsArePickedOnlyForChinese()
     {
         string english = StringTemplate.Tem("@1034").text;

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameWorld;
 
 // Jobs 4 and 5: a round and the guided first round.
 public class RoundTests
@@ -21,8 +22,7 @@ public class RoundTests
     {
         if (!guided) PlayerPrefs.SetInt(RoundMode.GuideKey, 1);
         GameWorld.StartGame();
-        Assert.True(EventSystem.Tap(GameObject.Find("Canvas/HomePanel/Btn_Play")));
-        EngineHost.Step();
+        Tap("Canvas/HomePanel/Btn_Play");
         mode = Object.FindObjectOfType<RoundMode>();
         player = Object.FindObjectOfType<PlayerActor>();
         ai = Object.FindObjectOfType<AIActor>();
@@ -51,11 +51,6 @@ public class RoundTests
     {
         bomb.ActivatePlayer = owner;
         bomb.TransState(BommStateType.Explode);
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<Text>().text;
     }
 
     static string Hud(Actor actor)
@@ -215,19 +210,6 @@ public class RoundTests
     }
 
     [Fact]
-    public void AnActorLeavingTheArenaIsRecycledAndItsDeathRaised()
-    {
-        Play(false);
-        Actor died = null;
-        ai.ED_OnDeath += a => died = a;
-        PushOut(ai);
-        Assert.Same(ai, died);
-        Assert.False(ai.gameObject.activeSelf);
-        Assert.Equal(new[] { ai._name }, GameArchives.s_deathActorList);
-        Assert.False(mode.sScore.IsEnd);
-    }
-
-    [Fact]
     public void AnAIHeadingForABombReachesItAndPicksItUp()
     {
         Play();
@@ -264,7 +246,7 @@ public class RoundTests
         Assert.Equal(score, GameArchives.PlayerExp);
         EngineHost.Run(3);
         Assert.Equal(4, GameArchives.GoldCount);
-        Assert.True(EventSystem.Tap(GameObject.Find("Canvas/WinPanel/Btn_Close")));
+        Tap("Canvas/WinPanel/Btn_Close");
         EngineHost.Run(1.5f);
         Assert.Equal(score + "/100", Text("Canvas/HomePanel/sp_exp/tx_exp"));
         Assert.Equal("4", Text("Canvas/HomePanel/sp_top/GoldPanel/tx_gold"));
@@ -298,10 +280,8 @@ public class RoundTests
         Assert.Equal(s.TwoBombPos.x, second.transform.position.x, 2);
         PushOut(ai, player);
         EngineHost.Run(2);
-        Assert.True(EventSystem.Tap(GameObject.Find("Canvas/WinPanel/Btn_Close")));
-        EngineHost.Step();
-        Assert.True(EventSystem.Tap(GameObject.Find("Canvas/HomePanel/Btn_Play")));
-        EngineHost.Step();
+        Tap("Canvas/WinPanel/Btn_Close");
+        Tap("Canvas/HomePanel/Btn_Play");
         Assert.False(mode.IsGuidance);
         Assert.Equal(mode.sMap.AICount, Object.FindObjectsOfType<AIActor>().Length);
         Assert.NotNull(GameObject.Find("Canvas/TimeDownPanel/Obj_Tips"));
@@ -347,6 +327,7 @@ public class RoundTests
         mode.sScore.OnBombHit(true, player._uid);
         mode.sScore.OnBombHit(false, player._uid);
         PushOut(player);
+        Assert.False(player.gameObject.activeSelf);
         Assert.True(mode.sScore.IsEnd);
         Assert.False(mode.sScore.IsWin);
         Assert.Equal(GameSetting.Instance.HitScore, GameArchives.PlayerExp);

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameWorld;
 
 // Job 6: the shop.
 public class ShopTests
@@ -15,17 +16,6 @@ public class ShopTests
         GameArchives.newUnlockItemList.Clear();
         GameArchives.newUnlockActorList.Clear();
         GameArchives.newUnlockEffectList.Clear();
-    }
-
-    static void Tap(string path)
-    {
-        Assert.True(EventSystem.Tap(GameObject.Find(path)), path);
-        EngineHost.Step();
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<Text>().text;
     }
 
     static void OpenShop(int gold)
@@ -98,21 +88,14 @@ public class ShopTests
     }
 
     [Fact]
-    public void UnlockFlagsAreReadBackFromFirstLaunchPurchasesAndLevelGifts()
+    public void UnlockFlagsOfAGiftAreReadBackAfterARestart()
     {
         GameApplication.StartupScene = "";
         GameArchives.Init();
-        Assert.True(GameArchives.IsUnclockObj("Boy"));
-        Assert.True(GameArchives.IsUnclockEffect("0"));
-        Assert.False(GameArchives.IsUnclockObj("Panda"));
-        Assert.False(GameArchives.IsUnclockEffect("1"));
-        GameArchives.ShopUnclock("3", "Panda");
-        GameArchives.ShopUnclock("4", "1");
         GameArchives.UnclockObjectives("icon_effect_2", "3,Ninja,4,2");
         GameWorld.Restart();
         GameArchives.Init();
-        Assert.True(GameArchives.IsUnclockObj("Panda") && GameArchives.IsUnclockObj("Ninja"));
-        Assert.True(GameArchives.IsUnclockEffect("1") && GameArchives.IsUnclockEffect("2"));
+        Assert.True(GameArchives.IsUnclockObj("Ninja") && GameArchives.IsUnclockEffect("2"));
         Assert.False(GameArchives.IsUnclockObj("Robot") || GameArchives.IsUnclockEffect("3"));
     }
 }

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameWorld;
 
 // Jobs 8 and 9: the daily sign-in calendar and the trial offer.
 public class SignInTests
@@ -13,12 +14,6 @@ public class SignInTests
         GameWorld.Fresh();
     }
 
-    static void Tap(string path)
-    {
-        Assert.True(EventSystem.Tap(GameObject.Find(path)), path);
-        EngineHost.Step();
-    }
-
     static bool Shown(string path)
     {
         return GameObject.Find(path) != null;
@@ -26,7 +21,7 @@ public class SignInTests
 
     static string Tip()
     {
-        return GameObject.Find("Canvas/TipsParent/PopupTipsPanel/Text").GetComponent<Text>().text;
+        return Text("Canvas/TipsParent/PopupTipsPanel/Text");
     }
 
     // Every shop item unlocked but the one under key (null: none), on the third home screen.

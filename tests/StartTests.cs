@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static GameWorld;
 
 // Jobs 1, 10, 11 and 12: the start to the home screen, sound, focus and pause, the leaderboard.
 public class StartTests
@@ -23,11 +24,6 @@ public class StartTests
         Social.BestScores.Clear();
     }
 
-    static T Find<T>(string path) where T : Component
-    {
-        return GameObject.Find("Canvas/HomePanel/" + path).GetComponent<T>();
-    }
-
     // The Sound2D source playing the clip, or null.
     static AudioSource Playing(string clip)
     {
@@ -41,10 +37,10 @@ public class StartTests
         PlayerPrefs.SetInt("GA-PlayerExp", 150);
         GameWorld.StartGame();
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
-        Assert.Equal("350", Find<Text>("sp_top/GoldPanel/tx_gold").text);
-        Assert.Equal("Lv.2", Find<Text>("tx_level").text);
-        Assert.Equal("150/250", Find<Text>("sp_exp/tx_exp").text);
-        Assert.Equal(1 / 3f, Find<Image>("sp_exp").fillAmount, 2);
+        Assert.Equal("350", Text("Canvas/HomePanel/sp_top/GoldPanel/tx_gold"));
+        Assert.Equal("Lv.2", Text("Canvas/HomePanel/tx_level"));
+        Assert.Equal("150/250", Text("Canvas/HomePanel/sp_exp/tx_exp"));
+        Assert.Equal(1 / 3f, Get<Image>("Canvas/HomePanel/sp_exp").fillAmount, 2);
         Assert.NotNull(GameObject.Find("Canvas/HomePanel/Btn_Draw/sp_drawNew"));
         // The player's model stands on the stage under the camera.
         PlayerActor player = UnityEngine.Object.FindObjectOfType<PlayerActor>();
@@ -59,7 +55,7 @@ public class StartTests
         GameWorld.StartGame();
         GameArchives.GoldCount = 120;
         EngineHost.Run(1.5f);
-        Assert.Equal("120", Find<Text>("sp_top/GoldPanel/tx_gold").text);
+        Assert.Equal("120", Text("Canvas/HomePanel/sp_top/GoldPanel/tx_gold"));
         // Under 200 gold with the draw's ad cooling down there is no draw to make.
         GameArchives.Inst.SetRewardVideoCD("draw");
         UnityEngine.Object.FindObjectOfType<HomePanel>().CheckGashaponNew();
