@@ -6,8 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	public abstract class UnityEventBase
 	{
@@ -25,29 +23,11 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void Invoke() { foreach (var d in Snapshot()) ((UnityAction)d)(); }
 	}
-
-	[Serializable]
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-		public void Invoke(T0 arg0) { foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0); }
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { calls.Remove(call); }
-		public void Invoke(T0 arg0, T1 arg1) { foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
-	}
 }
 
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
-	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
@@ -60,32 +40,12 @@ namespace UnityEngine.EventSystems
 		public virtual bool IsActive() { return enabled && gameObject.activeInHierarchy; }
 	}
 
-	public class BaseEventData
-	{
-		public bool used { get; private set; }
-		public void Use() { used = true; }
-	}
-
-	public struct RaycastResult
-	{
-		public GameObject gameObject;
-		public Vector3 worldPosition;
-		public Vector2 screenPosition;
-	}
-
-	public class PointerEventData : BaseEventData
+	public class PointerEventData
 	{
 		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-		public Vector2 position, delta, pressPosition;
-		public int pointerId;
+		public Vector2 position;
 		public InputButton button;
-		public int clickCount;
-		public float clickTime;
-		public bool dragging, eligibleForClick;
-		public GameObject pointerEnter, pointerPress, rawPointerPress, pointerDrag;
-		public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
-		public Camera pressEventCamera, enterEventCamera;  // null: screen-space overlay canvas
-		public List<GameObject> hovered = new List<GameObject>();
+		public GameObject pointerPress, pointerDrag;
 	}
 
 	// Delivers the host's touches (screen pixels, 1080 x 1920) the way Unity's input module does.
@@ -120,26 +80,12 @@ namespace UnityEngine.EventSystems
 		static bool Hittable(GameObject go)
 		{
 			if (go == null || !go.activeInHierarchy) return false;
-			for (Transform t = go.transform; t != null; t = t.parent)
-			{
-				var g = t.GetComponent<CanvasGroup>();
-				if (g != null && g.enabled)
-				{
-					if (!g.blocksRaycasts) return false;
-					if (g.ignoreParentGroups) break;
-				}
-			}
-			return true;
+			return CanvasGroup.Allows(go.transform, g => g.blocksRaycasts);
 		}
 
 		static PointerEventData Press(GameObject target, Vector2 at, out bool any)
 		{
-			var e = new PointerEventData { position = at, pressPosition = at, pointerId = 0, eligibleForClick = true, clickTime = Time.unscaledTime };
-			e.pointerCurrentRaycast = e.pointerPressRaycast = new RaycastResult { gameObject = target, worldPosition = target.transform.position, screenPosition = at };
-			for (Transform t = target.transform; t != null; t = t.parent)
-				if (Execute<IPointerEnterHandler>(t.gameObject, e, (h, d) => h.OnPointerEnter(d))) e.hovered.Add(t.gameObject);
-			e.pointerEnter = target;
-			e.rawPointerPress = target;
+			var e = new PointerEventData { position = at };
 			GameObject down = HandlerOf<IPointerDownHandler>(target);
 			any = Execute<IPointerDownHandler>(down, e, (h, d) => h.OnPointerDown(d));
 			e.pointerPress = down ?? HandlerOf<IPointerClickHandler>(target);
@@ -148,10 +94,7 @@ namespace UnityEngine.EventSystems
 
 		static bool Release(PointerEventData e)
 		{
-			bool any = Execute<IPointerUpHandler>(e.pointerPress, e, (h, d) => h.OnPointerUp(d));
-			foreach (var go in e.hovered) Execute<IPointerExitHandler>(go, e, (h, d) => h.OnPointerExit(d));
-			e.pointerEnter = null;
-			return any;
+			return Execute<IPointerUpHandler>(e.pointerPress, e, (h, d) => h.OnPointerUp(d));
 		}
 
 		public static bool Tap(GameObject target)
@@ -161,11 +104,7 @@ namespace UnityEngine.EventSystems
 			any |= Release(e);
 			GameObject click = HandlerOf<IPointerClickHandler>(target);
 			if (click != null && click == e.pointerPress)
-			{
-				e.clickCount = 1;
 				any |= Execute<IPointerClickHandler>(click, e, (h, d) => h.OnPointerClick(d));
-			}
-			e.pointerPress = null;
 			return any;
 		}
 
@@ -174,27 +113,21 @@ namespace UnityEngine.EventSystems
 		{
 			if (!Hittable(target) || screenPoints == null || screenPoints.Length == 0) return false;
 			var e = Press(target, screenPoints[0], out bool any);
-			e.eligibleForClick = false;
 			e.pointerDrag = HandlerOf<IDragHandler>(target);
 			if (e.pointerDrag != null)
 			{
-				e.dragging = true;
 				any |= Execute<IBeginDragHandler>(e.pointerDrag, e, (h, d) => h.OnBeginDrag(d));
 				foreach (var p in screenPoints)
 				{
 					// As in Unity, a drag is raised only once the pointer has moved.
 					if (p != e.position)
 					{
-						e.delta = p - e.position;
 						e.position = p;
-						e.pointerCurrentRaycast.screenPosition = p;
 						Execute<IDragHandler>(e.pointerDrag, e, (h, d) => h.OnDrag(d));
 					}
 					afterPoint?.Invoke();
 				}
-				e.delta = Vector2.zero;
 				Execute<IEndDragHandler>(e.pointerDrag, e, (h, d) => h.OnEndDrag(d));
-				e.dragging = false;
 				any = true;
 			}
 			any |= Release(e);

@@ -22,8 +22,6 @@ namespace UnityEngine
 		{
 			public Collider A, B;
 			public bool trigger;
-			public Vector3 n, p;
-			public float d;
 
 			public override bool Equals(object o)
 			{
@@ -157,8 +155,8 @@ namespace UnityEngine
 					if (d <= 0) continue;
 					// apart by their inverse masses, and no more closing speed along the normal
 					float ia = ra.InvMass, ib = rb.InvMass, w = ia / (ia + ib);
-					ra.position += ra.Frozen(n * (d * w), 0);
-					rb.position -= rb.Frozen(n * (d * (1 - w)), 0);
+					ra.position += ra.Frozen(n * (d * w));
+					rb.position -= rb.Frozen(n * (d * (1 - w)));
 					A.Refresh();
 					B.Refresh();
 					float vn = Vector3.Dot(ra.velocity - rb.velocity, n);
@@ -205,8 +203,6 @@ namespace UnityEngine
 				mine.Add(c);
 				size = Mathf.Min(size, c.mS.box ? Mathf.Min(c.mS.h.x, Mathf.Min(c.mS.h.y, c.mS.h.z)) : c.mS.r);
 			}
-			Vector3 w = rb.angularVelocity;
-			if (w.sqrMagnitude > 1e-12f) rb.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * rb.rotation;
 			float dist = rb.velocity.magnitude * dt;
 			int steps = mine.Count == 0 ? 1 : Mathf.Clamp(Mathf.CeilToInt(dist / Mathf.Max(size, 0.02f)), 1, 20);
 			for (int s = 0; s < steps; s++)
@@ -220,7 +216,7 @@ namespace UnityEngine
 						if (o.mBody == (object)rb || !m.mS.Near(ref o.mS, 0) || Joined(joints, rb, o.mBody) != 0) continue;
 						float d = Shape.Contact(ref m.mS, ref o.mS, out Vector3 n, out Vector3 p);
 						if (d <= 0) continue;
-						rb.position += rb.Frozen(n * d, 0);
+						rb.position += rb.Frozen(n * d);
 						foreach (Collider c in mine) c.Refresh();
 						Stop(rb, n);
 					}
@@ -258,7 +254,7 @@ namespace UnityEngine
 					if (!trig && ((object)ra == null || ra.isKinematic) && ((object)rb == null || rb.isKinematic)) continue;
 					if (!A.mS.Near(ref B.mS, trig ? 0 : Skin) || Joined(joints, ra, rb) == 2) continue;
 					float d = Shape.Contact(ref A.mS, ref B.mS, out Vector3 n, out Vector3 p);
-					if (d > (trig ? 0 : -Skin)) now.Add(new Pair { A = A, B = B, trigger = trig, n = n, p = p, d = d });
+					if (d > (trig ? 0 : -Skin)) now.Add(new Pair { A = A, B = B, trigger = trig });
 				}
 			}
 			HashSet<Pair> old = sPairs;
@@ -279,17 +275,14 @@ namespace UnityEngine
 			}
 			else
 			{
-				Tell(pr.A, "OnCollision" + ev, Hit(pr.A, pr.B, pr.n, pr));
-				Tell(pr.B, "OnCollision" + ev, Hit(pr.B, pr.A, -pr.n, pr));
+				Tell(pr.A, "OnCollision" + ev, Hit(pr.B));
+				Tell(pr.B, "OnCollision" + ev, Hit(pr.A));
 			}
 		}
 
-		static Collision Hit(Collider me, Collider other, Vector3 n, Pair pr)
+		static Collision Hit(Collider other)
 		{
-			Vector3 va = (object)me.mBody != null ? me.mBody.mStepV : Vector3.zero;
-			Vector3 vb = (object)other.mBody != null ? other.mBody.mStepV : Vector3.zero;
-			ContactPoint cp = new ContactPoint { point = pr.p, normal = n, separation = -pr.d, thisCollider = me, otherCollider = other };
-			return new Collision { collider = other, relativeVelocity = vb - va, contacts = new ContactPoint[] { cp } };
+			return new Collision { collider = other };
 		}
 
 		// To the collider's object, and to its Rigidbody's object when that is another one.

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Collider, SphereCollider, CapsuleCollider, BoxCollider, MeshCollider
-// (as a box), Collider2D, Collision, ContactPoint, RaycastHit, and the plain shape tests they rest on.
+// Stand-in for the Unity engine (UnityEngine): Collider, SphereCollider, CapsuleCollider, BoxCollider,
+// Collider2D, Collision, RaycastHit, and the plain shape tests they rest on.
 namespace UnityEngine
 {
 	// World-space shape of a collider: a segment swept by a radius (sphere, capsule) or an oriented box.
@@ -246,23 +246,8 @@ namespace UnityEngine
 		}
 	}
 
-	// No mesh data here: a mesh collider is the box given by center and size.
-	public class MeshCollider : BoxCollider
-	{
-		public bool convex { get; set; }
-	}
-
 	public class Collider2D : Behaviour
 	{
-	}
-
-	public struct ContactPoint
-	{
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public float separation { get; internal set; }
-		public Collider thisCollider { get; internal set; }
-		public Collider otherCollider { get; internal set; }
 	}
 
 	// What one side of a contact is told about the other side.
@@ -272,15 +257,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return collider.mBody; } }
 		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
 		public Transform transform { get { return gameObject.transform; } }
-		public Vector3 relativeVelocity { get; internal set; }
-		public Vector3 impulse { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; }
-		public int contactCount { get { return contacts.Length; } }
-
-		public ContactPoint GetContact(int index)
-		{
-			return contacts[index];
-		}
 	}
 
 	public struct RaycastHit

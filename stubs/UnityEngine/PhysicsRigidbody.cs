@@ -13,30 +13,23 @@ namespace UnityEngine
 
 	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
 
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
-
 	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public bool detectCollisions { get; set; } = true;
 		public RigidbodyConstraints constraints { get; set; }
 		public RigidbodyInterpolation interpolation { get; set; }
-		public CollisionDetectionMode collisionDetectionMode { get; set; }
 
 		// Forces wait for the next step, as in Unity: velocity reads do not show them before it.
-		Vector3 mForce, mAccel, mImpulse, mDeltaV, mTorque, mDeltaW;
-		bool mMovePos, mMoveRot;
-		Vector3 mTargetPos;
+		Vector3 mForce, mAccel, mImpulse, mDeltaV;
+		bool mMoveRot;
 		Quaternion mTargetRot;
-		internal Vector3 mStepV;  // velocity before this step's contacts, for Collision.relativeVelocity
 
 		public Vector3 position
 		{
@@ -84,15 +77,6 @@ namespace UnityEngine
 			AddForce(rotation * force, mode);
 		}
 
-		// Inertia is taken as the mass about every axis.
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-		{
-			if (mode == ForceMode.Force) mTorque += torque * InvMass;
-			else if (mode == ForceMode.Acceleration) mTorque += torque;
-			else if (mode == ForceMode.Impulse) mDeltaW += torque * InvMass;
-			else mDeltaW += torque;
-		}
-
 		// As Unity: a push away from the explosion (moved down by upwardsModifier), falling off linearly to zero at
 		// the radius; nothing beyond it; radius 0 means the full force at any distance.
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius,
@@ -107,21 +91,15 @@ namespace UnityEngine
 			AddForce(dir * f, mode);
 		}
 
-		public void MovePosition(Vector3 position)
-		{
-			mTargetPos = position;
-			mMovePos = true;
-		}
-
 		public void MoveRotation(Quaternion rot)
 		{
 			mTargetRot = rot;
 			mMoveRot = true;
 		}
 
-		internal Vector3 Frozen(Vector3 v, int shift)
+		internal Vector3 Frozen(Vector3 v)
 		{
-			int c = (int)constraints >> shift;
+			int c = (int)constraints;
 			if ((c & 2) != 0) v.x = 0;
 			if ((c & 4) != 0) v.y = 0;
 			if ((c & 8) != 0) v.z = 0;
@@ -131,20 +109,16 @@ namespace UnityEngine
 		// Pending moves, then forces, gravity and drag into the velocities (a kinematic body only takes its moves).
 		internal void Integrate(float dt)
 		{
-			if (mMovePos) transform.position = mTargetPos;
 			if (mMoveRot) transform.rotation = mTargetRot;
-			mMovePos = mMoveRot = false;
+			mMoveRot = false;
 			if (!isKinematic)
 			{
 				float im = InvMass;
 				Vector3 v = velocity + (mForce * im + mAccel + (useGravity ? Physics.gravity : Vector3.zero)) * dt
 					+ mImpulse * im + mDeltaV;
-				velocity = Frozen(v * Mathf.Clamp01(1f - drag * dt), 0);
-				Vector3 w = angularVelocity + mTorque * dt + mDeltaW;
-				angularVelocity = Frozen(w * Mathf.Clamp01(1f - angularDrag * dt), 3);
+				velocity = Frozen(v * Mathf.Clamp01(1f - drag * dt));
 			}
-			mForce = mAccel = mImpulse = mDeltaV = mTorque = mDeltaW = Vector3.zero;
-			mStepV = velocity;
+			mForce = mAccel = mImpulse = mDeltaV = Vector3.zero;
 		}
 	}
 
@@ -185,14 +159,12 @@ namespace UnityEngine
 				a.rotation = b.rotation * mRelRot;
 				a.position = b.position + b.rotation * mRelPos;
 				a.velocity = b.velocity;
-				a.angularVelocity = b.angularVelocity;
 			}
 			else if (!b.isKinematic)
 			{
 				b.rotation = a.rotation * Quaternion.Inverse(mRelRot);
 				b.position = a.position - b.rotation * mRelPos;
 				b.velocity = a.velocity;
-				b.angularVelocity = a.angularVelocity;
 			}
 		}
 	}

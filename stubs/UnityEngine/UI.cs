@@ -1,28 +1,37 @@
 // Stand-in for the Unity engine (UnityEngine.UI and the UI module of UnityEngine): Canvas, CanvasGroup, Graphic,
-// Text, Image, RawImage, Selectable, Button, ScrollRect, CanvasScaler,
+// Text, Image, RawImage, Selectable, Button, ScrollRect,
 // RectTransformUtility. Plain: the state the game and
-// the host read (text, sprite, colour, interactable, scroll position); nothing is drawn.
+// the host read (text, sprite, colour, interactable); nothing is drawn.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode;
 		public Camera worldCamera;
-		public float scaleFactor = 1f, planeDistance = 100f;
-		public int sortingOrder;
-		public bool overrideSorting;
 	}
 
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
 		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+
+		// false when an enabled group at or above t says no (the walk stops at one that ignores its parents)
+		internal static bool Allows(Transform t, Func<CanvasGroup, bool> says)
+		{
+			for (; t != null; t = t.parent)
+			{
+				var g = t.GetComponent<CanvasGroup>();
+				if (g != null && g.enabled)
+				{
+					if (!says(g)) return false;
+					if (g.ignoreParentGroups) break;
+				}
+			}
+			return true;
+		}
 	}
 
 	// The UI's root RectTransform spans the screen (as CORE lays it out): screen pixel (0,0) is its rect's
@@ -84,13 +93,7 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-		public Sprite sprite, overrideSprite;
-		public Type type;
-		public FillMethod fillMethod = FillMethod.Radial360;
-		public bool fillClockwise = true, preserveAspect;
-		public int fillOrigin;
+		public Sprite sprite;
 		[SerializeField] float m_FillAmount = 1f;
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Math.Clamp(value, 0f, 1f); } }
 		public override Texture mainTexture { get { return sprite == null ? null : sprite.texture; } }
@@ -109,33 +112,17 @@ namespace UnityEngine.UI
 		public override Texture mainTexture { get { return texture ?? (white ?? (white = new Texture2D(4, 4) { name = "UnityWhite" })); } }
 	}
 
-	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+	public class Selectable : UIBehaviour
 	{
 		[SerializeField] bool m_Interactable = true;
 		public Graphic targetGraphic;
-		protected bool isPointerInside, isPointerDown;
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 
 		// false too when a CanvasGroup above says not interactable
 		public virtual bool IsInteractable()
 		{
-			if (!m_Interactable) return false;
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				var g = t.GetComponent<CanvasGroup>();
-				if (g != null && g.enabled)
-				{
-					if (!g.interactable) return false;
-					if (g.ignoreParentGroups) break;
-				}
-			}
-			return true;
+			return m_Interactable && CanvasGroup.Allows(transform, g => g.interactable);
 		}
-
-		public virtual void OnPointerDown(PointerEventData eventData) { isPointerDown = true; }
-		public virtual void OnPointerUp(PointerEventData eventData) { isPointerDown = false; }
-		public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; }
-		public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -151,108 +138,9 @@ namespace UnityEngine.UI
 		}
 	}
 
-	// Scrolls content (a child of viewport, or of its own rect) by dragging, with inertia. Positions as in
-	// Unity: 0 = content's left / bottom edge on the view's, 1 = its right / top edge on the view's.
-	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+	// Only shown and hidden by the game: the view sets it up, nothing scrolls.
+	public class ScrollRect : UIBehaviour
 	{
-		public enum MovementType { Unrestricted, Elastic, Clamped }
-		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-		public RectTransform content, viewport;
-		public bool horizontal = true, vertical = true, inertia = true;
-		public MovementType movementType = MovementType.Elastic;
-		public float decelerationRate = 0.135f, scrollSensitivity = 1f;
-		ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-		bool dragging;
-		Vector2 prevPos;
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public Vector2 velocity { get; set; }
-
-		RectTransform View { get { return viewport != null ? viewport : GetComponent<RectTransform>(); } }
-		static float A(Vector2 v, int a) { return a == 0 ? v.x : v.y; }
-		// the content position on axis a at normalized position n
-		float PosAt(int a, float n)
-		{
-			Rect c = content.rect, v = View.rect;
-			return A(v.position, a) - n * Math.Max(0f, A(c.size, a) - A(v.size, a)) - A(c.position, a);
-		}
-		float Norm(int a)
-		{
-			Rect c = content.rect, v = View.rect;
-			float hidden = A(c.size, a) - A(v.size, a), cmin = A(content.anchoredPosition, a) + A(c.position, a);
-			if (hidden <= 0f) return A(v.position, a) > cmin ? 1f : 0f;
-			return (A(v.position, a) - cmin) / hidden;
-		}
-
-		public float horizontalNormalizedPosition
-		{
-			get { return Norm(0); }
-			set { Move(new Vector2(PosAt(0, value), content.anchoredPosition.y), false); }
-		}
-		public float verticalNormalizedPosition
-		{
-			get { return Norm(1); }
-			set { Move(new Vector2(content.anchoredPosition.x, PosAt(1, value)), false); }
-		}
-		public Vector2 normalizedPosition
-		{
-			get { return new Vector2(Norm(0), Norm(1)); }
-			set { Move(new Vector2(PosAt(0, value.x), PosAt(1, value.y)), false); }
-		}
-
-		public void StopMovement() { velocity = Vector2.zero; }
-
-		// returns whether the bounds held the content back
-		bool Move(Vector2 p, bool clamp)
-		{
-			Vector2 want = p;
-			if (clamp && movementType != MovementType.Unrestricted)
-			{
-				p.x = Math.Clamp(p.x, PosAt(0, 1f), PosAt(0, 0f));
-				p.y = Math.Clamp(p.y, PosAt(1, 1f), PosAt(1, 0f));
-			}
-			Vector2 old = content.anchoredPosition;
-			content.anchoredPosition = p;
-			if (old.x != p.x || old.y != p.y) m_OnValueChanged.Invoke(normalizedPosition);
-			return want.x != p.x || want.y != p.y;
-		}
-
-		public virtual void OnBeginDrag(PointerEventData eventData) { if (IsActive() && content != null) { dragging = true; velocity = Vector2.zero; prevPos = content.anchoredPosition; } }
-		public virtual void OnEndDrag(PointerEventData eventData) { dragging = false; }
-		public virtual void OnDrag(PointerEventData eventData)
-		{
-			if (!dragging || !IsActive() || content == null) return;
-			Vector2 d = new Vector2(horizontal ? eventData.delta.x : 0f, vertical ? eventData.delta.y : 0f);
-			Move(content.anchoredPosition + d, true);
-		}
-
-		// as in Unity, the fling speed is measured frame by frame while dragging
-		void LateUpdate()
-		{
-			if (content == null) return;
-			float dt = Time.unscaledDeltaTime;
-			Vector2 pos = content.anchoredPosition, v = velocity;
-			if (dragging)
-			{
-				if (dt > 0f) velocity = v + ((pos - prevPos) / dt - v) * Math.Min(1f, dt * 10f);
-				prevPos = pos;
-				return;
-			}
-			prevPos = pos;
-			if (!inertia || (v.x == 0f && v.y == 0f)) { velocity = Vector2.zero; return; }
-			if (Move(content.anchoredPosition + v * dt, true)) v = Vector2.zero;
-			v *= (float)Math.Pow(decelerationRate, dt);
-			if (Math.Abs(v.x) < 1f && Math.Abs(v.y) < 1f) v = Vector2.zero;
-			velocity = v;
-		}
-	}
-
-	public class CanvasScaler : UIBehaviour
-	{
-		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-		public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
-		public ScaleMode uiScaleMode;
-		public ScreenMatchMode screenMatchMode;
-		public Vector2 referenceResolution = new Vector2(800f, 600f);
-		public float matchWidthOrHeight, scaleFactor = 1f, referencePixelsPerUnit = 100f;
+		public bool horizontal = true;
 	}
 }
