@@ -10,15 +10,11 @@ namespace DG.Tweening
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T pNewValue);
 
-	public enum LoopType { Restart, Yoyo, Incremental }
-
 	// Members and order as in DOTween.
 	public enum Ease
 	{
 		Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-		InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-		InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-		InBounce, OutBounce, InOutBounce
+		InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint
 	}
 
 	public static class DOTween
@@ -121,8 +117,6 @@ namespace DG.Tweening
 		public object target;
 		internal bool active = true, isIndependentUpdate, started, isComplete;
 		internal float delay, elapsedDelay, duration, position;
-		internal int loops = 1;
-		internal LoopType loopType;
 		internal Ease ease = DOTween.defaultEaseType;
 		internal TweenCallback onComplete, onUpdate;
 		internal Sequence parent;
@@ -130,15 +124,10 @@ namespace DG.Tweening
 		// Time sums of float frames fall a little short: 60 frames of 1/60 s must end a 1 s delay or tween.
 		internal const float Epsilon = 1e-4f;
 
-		internal float FullDuration
-		{
-			get { return loops < 0 ? float.PositiveInfinity : duration * loops; }
-		}
-
 		internal abstract void Startup();
 
-		// k: loop index, e: eased fraction of that loop.
-		internal abstract void Apply(int k, float e);
+		// e: eased fraction.
+		internal abstract void Apply(float e);
 
 		internal void Update(float dt)
 		{
@@ -159,16 +148,14 @@ namespace DG.Tweening
 				started = true;
 				Startup();
 			}
-			float full = FullDuration;
+			float full = duration;
 			if (full - p < Epsilon) p = full;
 			if (p < 0) p = 0;
 			position = p;
 			bool wasComplete = isComplete;
 			isComplete = p >= full;
-			int k = isComplete ? Math.Max(loops - 1, 0) : (duration > 0 ? (int)(p / duration) : 0);
-			float f = duration > 0 ? Math.Min((p - k * duration) / duration, 1f) : 1f;
-			if (loopType == LoopType.Yoyo && k % 2 == 1) f = 1 - f;
-			Apply(k, EaseManager.Evaluate(ease, f));
+			float f = duration > 0 ? Math.Min(p / duration, 1f) : 1f;
+			Apply(EaseManager.Evaluate(ease, f));
 			if (!active) return;
 			onUpdate?.Invoke();
 			if (isComplete && !wasComplete && active)
@@ -181,9 +168,9 @@ namespace DG.Tweening
 		internal void DoKill(bool complete)
 		{
 			if (!active) return;
-			if (complete && !isComplete && loops >= 0)
+			if (complete && !isComplete)
 			{
-				Goto(FullDuration);
+				Goto(duration);
 				if (!active) return;
 			}
 			active = false;
@@ -217,9 +204,9 @@ namespace DG.Tweening
 			startValue = getter();
 		}
 
-		internal override void Apply(int k, float e)
+		internal override void Apply(float e)
 		{
-			setter(lerp(startValue, endValue, loopType == LoopType.Incremental ? k + e : e));
+			setter(lerp(startValue, endValue, e));
 		}
 	}
 
@@ -235,7 +222,6 @@ namespace DG.Tweening
 
 		List<Item> items = new List<Item>();
 		float lastInsert;
-		int lastLoop;
 
 		internal Sequence()
 		{
@@ -257,12 +243,11 @@ namespace DG.Tweening
 		{
 			DOTween.Remove(t);
 			t.parent = this;
-			if (t.loops < 0) t.loops = 1;
 			atPosition += t.delay;
 			t.delay = 0;
 			lastInsert = atPosition;
 			items.Add(new Item { at = atPosition, tween = t });
-			duration = Math.Max(duration, atPosition + t.FullDuration);
+			duration = Math.Max(duration, atPosition + t.duration);
 			return this;
 		}
 
@@ -291,19 +276,8 @@ namespace DG.Tweening
 			items = items.OrderBy(i => i.at).ToList();
 		}
 
-		internal override void Apply(int k, float e)
+		internal override void Apply(float e)
 		{
-			if (k != lastLoop)
-			{
-				// A new loop: finish the last one, then rewind everything.
-				if (k > lastLoop) Move(duration);
-				lastLoop = k;
-				for (int n = items.Count - 1; n >= 0 && active; n--)
-				{
-					items[n].fired = false;
-					if (items[n].tween != null && items[n].tween.started) items[n].tween.Goto(0);
-				}
-			}
 			Move(Math.Max(0f, Math.Min(e, 1f)) * duration);
 		}
 
@@ -320,7 +294,7 @@ namespace DG.Tweening
 						i.callback();
 					}
 				}
-				else if ((pos + Epsilon >= i.at || i.tween.started) && !(i.tween.isComplete && pos - i.at >= i.tween.FullDuration)
+				else if ((pos + Epsilon >= i.at || i.tween.started) && !(i.tween.isComplete && pos - i.at >= i.tween.duration)
 						&& !DOTween.Gone(i.tween.target))
 				{
 					i.tween.Goto(pos - i.at);
@@ -359,14 +333,6 @@ namespace DG.Tweening
 		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
 		{
 			t.isIndependentUpdate = isIndependentUpdate;
-			return t;
-		}
-
-		// loops -1 = forever.
-		public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
-		{
-			t.loops = loops == 0 ? 1 : loops;
-			t.loopType = loopType;
 			return t;
 		}
 
@@ -488,21 +454,8 @@ namespace DG.Tweening
 			switch (family)
 			{
 				case 0: return 1 - (float)Math.Cos(t * Math.PI / 2);
-				case 5: return (float)Math.Pow(2, 10 * (t - 1));
-				case 6: return 1 - (float)Math.Sqrt(1 - t * t);
-				case 7: return t >= 1 ? 1 : -(float)(Math.Pow(2, 10 * (t - 1)) * Math.Sin((t - 1.075) * 2 * Math.PI / 0.3));
-				case 8: return t * t * (2.70158f * t - 1.70158f);
-				case 9: return 1 - OutBounce(1 - t);
 				default: return (float)Math.Pow(t, family + 1); // Quad .. Quint
 			}
-		}
-
-		static float OutBounce(float t)
-		{
-			if (t < 1 / 2.75f) return 7.5625f * t * t;
-			if (t < 2 / 2.75f) return 7.5625f * (t -= 1.5f / 2.75f) * t + 0.75f;
-			if (t < 2.5f / 2.75f) return 7.5625f * (t -= 2.25f / 2.75f) * t + 0.9375f;
-			return 7.5625f * (t -= 2.625f / 2.75f) * t + 0.984375f;
 		}
 	}
 }

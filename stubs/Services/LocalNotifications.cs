@@ -12,14 +12,11 @@ namespace Services
             public string Text;
         }
 
-        public static bool Registered;
-
         // Pending notifications, in the order scheduled.
         public static List<Notification> Scheduled = new List<Notification>();
 
         public static void Register()
         {
-            Registered = true;
             Console.WriteLine("[Notifications] registered");
         }
 

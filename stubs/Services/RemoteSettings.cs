@@ -32,17 +32,5 @@ namespace UnityEngine
             object v;
             return Values.TryGetValue(key, out v) ? Convert.ToInt32(v, CultureInfo.InvariantCulture) : defaultValue;
         }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) ? Convert.ToSingle(v, CultureInfo.InvariantCulture) : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            object v;
-            return Values.TryGetValue(key, out v) ? Convert.ToString(v, CultureInfo.InvariantCulture) : defaultValue;
-        }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser : IUserProfile
     {
         bool authenticated { get; }
-        void Authenticate(Action<bool> callback);
     }
 
     public interface IScore
@@ -46,13 +45,6 @@ namespace UnityEngine
             public string userName { get; set; } = "Player";
             public string id { get; set; } = "G:local";
             public bool authenticated { get; private set; }
-
-            public void Authenticate(Action<bool> callback)
-            {
-                authenticated = true;
-                Console.WriteLine("[Leaderboard] signed in as " + userName);
-                callback(true);
-            }
         }
 
         public class Score : IScore

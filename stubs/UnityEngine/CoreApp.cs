@@ -22,23 +22,14 @@ namespace UnityEngine
 		public static void Log(object message, Object context) { Out("", message); }
 		public static void LogWarning(object message) { Out("[Warning] ", message); }
 		public static void LogError(object message) { Out("[Error] ", message); }
-		public static void LogException(Exception e) { Out("[Exception] ", e); }
-		public static void LogFormat(string format, params object[] args) { Out("", string.Format(format, args)); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
 	}
 
 	public static class Random
 	{
 		static System.Random sRng = new System.Random();
-		public static void InitState(int seed) { sRng = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : sRng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)sRng.NextDouble() * (max - min); }
 		public static float value { get { return (float)sRng.NextDouble(); } }
-		static float S() { return value * 2f - 1f; }
-		public static Vector3 insideUnitSphere { get { Vector3 v; do v = new Vector3(S(), S(), S()); while (v.sqrMagnitude > 1f); return v; } }
-		public static Vector2 insideUnitCircle { get { Vector2 v; do v = new Vector2(S(), S()); while (v.sqrMagnitude > 1f); return v; } }
-		public static Vector3 onUnitSphere { get { Vector3 v; do v = insideUnitSphere; while (v.sqrMagnitude < 1E-4f); return v.normalized; } }
 	}
 
 	// Kept in a JSON file: GAME_PREFS, else PlayerPrefs.json in the current directory; written on every change.
@@ -99,13 +90,10 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { return Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Data.TryGetValue(key, out object v) ? v is float f ? f : v is int i ? i : defaultValue : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static bool HasKey(string key) { return Data.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Data.Remove(key)) Write(); }
-		public static void DeleteAll() { Data.Clear(); Write(); }
 		public static void Save() { Write(); }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage
 	{
@@ -119,10 +107,6 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate = -1;
 		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform
-		{
-			get { return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer; }
-		}
 		// No network here.
 		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 		public static SystemLanguage systemLanguage
@@ -144,22 +128,12 @@ namespace UnityEngine
 				}
 			}
 		}
-		// A folder next to the PlayerPrefs file.
-		public static string persistentDataPath
-		{
-			get { string p = Path.Combine(Path.GetDirectoryName(PlayerPrefs.FilePath), "PersistentData"); Directory.CreateDirectory(p); return p; }
-		}
 	}
 
 	// No pointer input reaches the game this way: the host's touches go through the event system.
 	public static class Input
 	{
 		public static bool multiTouchEnabled = true;
-		public static int touchCount { get { return 0; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
 		public static bool GetKeyDown(string name) { return false; }
 		public static float GetAxisRaw(string axisName) { return 0f; }
 	}
@@ -168,7 +142,6 @@ namespace UnityEngine
 	{
 		public static int width { get { return 1080; } }
 		public static int height { get { return 1920; } }
-		public static float dpi { get { return 401f; } }
 	}
 
 	public enum ShadowQuality { Disable, HardOnly, All }
@@ -182,7 +155,7 @@ namespace UnityEngine
 	// A plain pinhole camera over the whole screen: looks along its forward, fieldOfView is vertical.
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+		public float fieldOfView = 60f, farClipPlane = 1000f, orthographicSize = 5f, depth;
 		public bool orthographic;
 
 		public static Camera main
@@ -211,14 +184,6 @@ namespace UnityEngine
 			return t.position + t.rotation * new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
 		}
 		public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 		public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
-		public Ray ViewportPointToRay(Vector3 v)
-		{
-			Vector3 o = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-			return new Ray(o, orthographic ? transform.forward : o - transform.position);
-		}
-		public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(ScreenToViewportPoint(s)); }
 	}
 }

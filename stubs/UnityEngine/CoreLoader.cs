@@ -194,7 +194,7 @@ namespace UnityEngine
 					if (t == typeof(LayerMask)) return (LayerMask)v.GetInt32();
 					return System.Convert.ChangeType(v.GetDouble(), t == typeof(object) ? typeof(double) : t, CultureInfo.InvariantCulture);
 				case JsonValueKind.Array:
-					if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Quaternion) || t == typeof(Color) || t == typeof(Color32) || t == typeof(Rect))
+					if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Quaternion) || t == typeof(Color) || t == typeof(Rect))
 					{
 						float[] f = Floats(v);
 						float x = At(f, 0, 0f), y = At(f, 1, 0f), z = At(f, 2, 0f), w = At(f, 3, 0f);
@@ -203,8 +203,7 @@ namespace UnityEngine
 						if (t == typeof(Vector4)) return new Vector4(x, y, z, w);
 						if (t == typeof(Quaternion)) return Quaternion.Euler(x, y, z);
 						if (t == typeof(Rect)) return new Rect(x, y, z, w);
-						var c = new Color(x, y, z, At(f, 3, 1f));
-						return t == typeof(Color) ? c : (object)(Color32)c;
+						return new Color(x, y, z, At(f, 3, 1f));
 					}
 					if (t.IsArray)
 					{
@@ -378,33 +377,21 @@ namespace UnityEngine.SceneManagement
 	{
 		internal string mName;
 		public string name { get { return mName; } }
-		public bool isLoaded { get { return mName != null; } }
-		public bool IsValid() { return mName != null; }
 	}
 
 	// Scenes/<name>.json: { "objects": [ view, ... ] }. A load happens at the end of the frame, as in Unity.
 	public static class SceneManager
 	{
 		static string sActive, sPending;
-		static AsyncOperation sOp;
 		public static Scene GetActiveScene() { return new Scene { mName = sActive }; }
-		public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			sPending = sceneName;
-			return sOp = new AsyncOperation();
-		}
-		internal static void Clear() { sActive = sPending = null; sOp = null; }
+		public static void LoadScene(string sceneName) { sPending = sceneName; }
+		internal static void Clear() { sActive = sPending = null; }
 		internal static void RunPending()
 		{
 			if (sPending == null) return;
-			if (!sOp.allowSceneActivation) { sOp.mReady = true; return; }
 			string name = sPending;
-			AsyncOperation op = sOp;
 			sPending = null;
-			sOp = null;
 			try { LoadNow(name); } catch (Exception e) { Engine.Report(e); }
-			op.isDone = true;
 		}
 		internal static void LoadNow(string sceneName)
 		{

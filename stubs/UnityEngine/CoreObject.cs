@@ -66,7 +66,6 @@ namespace UnityEngine
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	public sealed class GameObject : Object
 	{
@@ -170,9 +169,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.World.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -267,10 +263,7 @@ namespace UnityEngine
 	}
 	public class AsyncOperation : YieldInstruction
 	{
-		internal bool mReady;
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : mReady ? 0.9f : 0f; } }
-		public bool allowSceneActivation = true;
 		public int priority;
 	}
 

@@ -81,23 +81,7 @@ namespace UnityEngine
 			if (mParent != null) p = mParent.InverseTransformPoint(p);
 			return Div(Quaternion.Inverse(mRot) * (p - mPos), mScale);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate(Vector3 t, Space relativeTo = Space.Self) { position += relativeTo == Space.World ? t : TransformDirection(t); }
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRotation = mRot * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) axis = TransformDirection(axis);
-			rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
@@ -110,7 +94,6 @@ namespace UnityEngine
 		public int childCount { get { return mChildren.Count; } }
 		public Transform GetChild(int index) { return mChildren[index]; }
 		public Transform root { get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; } }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.mParent) if (ReferenceEquals(t, p)) return true; return false; }
 		public Transform Find(string path)
 		{
 			Transform t = this;
@@ -124,15 +107,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public int GetSiblingIndex() { return mParent == null ? Engine.World.FindAll(g => g.mTr.mParent == null).IndexOf(mGo) : mParent.mChildren.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (mParent == null) return;
-			mParent.mChildren.Remove(this);
-			mParent.mChildren.Insert(Mathf.Clamp(index, 0, mParent.mChildren.Count), this);
-		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (Transform c in mChildren.ToArray()) c.SetParent(null, true); }
 		public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
 	}
 
