@@ -14,7 +14,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface ILocalUser : IUserProfile
     {
-        bool authenticated { get; }
     }
 
     public interface IScore
@@ -44,7 +43,6 @@ namespace UnityEngine
         {
             public string userName { get; set; } = "Player";
             public string id { get; set; } = "G:local";
-            public bool authenticated { get; private set; }
         }
 
         public class Score : IScore

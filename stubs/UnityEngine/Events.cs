@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		protected readonly List<Delegate> calls = new List<Delegate>();
-		public void RemoveAllListeners() { calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
 		// listeners added or removed while invoking take effect on the next Invoke, as in Unity
 		protected Delegate[] Snapshot() { return calls.ToArray(); }
 	}
@@ -20,7 +18,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void Invoke() { foreach (var d in Snapshot()) ((UnityAction)d)(); }
 	}
 }

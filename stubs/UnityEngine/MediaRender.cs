@@ -21,8 +21,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture;
-		public Rect rect { get { return texture == null ? new Rect(0, 0, 100, 100) : new Rect(0, 0, texture.width, texture.height); } }
 	}
 
 	public class Material : Object

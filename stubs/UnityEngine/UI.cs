@@ -70,25 +70,17 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		[SerializeField] Color m_Color = new Color(1f, 1f, 1f, 1f);
-		public bool raycastTarget = true;
-		public Material material;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public virtual Texture mainTexture { get { return null; } }
-		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-		public virtual void SetNativeSize() { }
 	}
 
 	public class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
-		public bool supportRichText = true, resizeTextForBestFit;
 	}
 
 	public class Image : MaskableGraphic
@@ -96,11 +88,6 @@ namespace UnityEngine.UI
 		public Sprite sprite;
 		[SerializeField] float m_FillAmount = 1f;
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Math.Clamp(value, 0f, 1f); } }
-		public override Texture mainTexture { get { return sprite == null ? null : sprite.texture; } }
-		public override void SetNativeSize()
-		{
-			if (sprite != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
-		}
 	}
 
 	public class RawImage : MaskableGraphic
@@ -115,7 +102,6 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		[SerializeField] bool m_Interactable = true;
-		public Graphic targetGraphic;
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 
 		// false too when a CanvasGroup above says not interactable
