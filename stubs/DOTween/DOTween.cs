@@ -118,7 +118,7 @@ namespace DG.Tweening
 		internal bool active = true, isIndependentUpdate, started, isComplete;
 		internal float delay, elapsedDelay, duration, position;
 		internal Ease ease = DOTween.defaultEaseType;
-		internal TweenCallback onComplete, onUpdate;
+		internal TweenCallback onComplete;
 		internal Sequence parent;
 
 		// Time sums of float frames fall a little short: 60 frames of 1/60 s must end a 1 s delay or tween.
@@ -148,16 +148,14 @@ namespace DG.Tweening
 				started = true;
 				Startup();
 			}
-			float full = duration;
-			if (full - p < Epsilon) p = full;
+			if (duration - p < Epsilon) p = duration;
 			if (p < 0) p = 0;
 			position = p;
 			bool wasComplete = isComplete;
-			isComplete = p >= full;
+			isComplete = p >= duration;
 			float f = duration > 0 ? Math.Min(p / duration, 1f) : 1f;
 			Apply(EaseManager.Evaluate(ease, f));
 			if (!active) return;
-			onUpdate?.Invoke();
 			if (isComplete && !wasComplete && active)
 			{
 				onComplete?.Invoke();
@@ -339,12 +337,6 @@ namespace DG.Tweening
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
 		{
 			t.onComplete = action;
-			return t;
-		}
-
-		public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-		{
-			t.onUpdate = action;
 			return t;
 		}
 	}
