@@ -350,7 +350,10 @@ public class AIActor : Actor
             for(int i=0;i<AllElodeAngle.Count;i++)
             {
                 //生成的角度在角度列表之中 那么不能走这个方向
-                if(AllElodeAngle[i].MinAngle<angle&&angle<=AllElodeAngle[i].MaxAngle)
+                // A sector across the plus or minus 180 boundary has Min > Max and holds the angles
+                // above Min or at most Max.
+                EludeAngle elude=AllElodeAngle[i];
+                if(elude.MinAngle<=elude.MaxAngle ? (elude.MinAngle<angle&&angle<=elude.MaxAngle) : (elude.MinAngle<angle||angle<=elude.MaxAngle))
                 {
                     //出现危险 需要转移
                     isWalk=false;
@@ -535,9 +538,8 @@ public class AIActor : Actor
        public  float MaxAngle;
        public  float MinAngle;
         /// <summary>
-        /// Example of the wrap: an angle of 150 with a spread of 60 gives Min 90 and Max -150. In
-        /// that case Min &gt; Max, so the check Min &lt; a &lt;= Max never matches and the sector
-        /// blocks nothing.
+        /// Example of the wrap: an angle of 150 with a spread of 60 gives Min 90 and Max -150, the
+        /// sector from 90 through 180 to -150.
         /// </summary>
         public EludeAngle(float angle)
         {

@@ -465,6 +465,7 @@ public abstract class Actor :MonoBehaviour
 
         Ice.gameObject.SetActive(false);
         IsFrozen = false;
+        oldTime = 0;
     }
 
     #endregion
@@ -712,6 +713,7 @@ public abstract class Actor :MonoBehaviour
                         goldHead.transform.parent = transform;
                         goldHead.transform.localPosition = new Vector3(0, 1f, 0);
                         goldHead.Play();
+                        PoolManager.Instance.RecyclePool(5f, goldHead.gameObject, true);
                     }
                 }
             }

@@ -92,8 +92,7 @@ public class ActorManager : Singleton<ActorManager>
         else if (actor == null)
         {
             _actorDic.Remove(uid);
-            // The rebuild loses isGuidance, so a stale guided AI comes back with a rank name.
-            return CreateAIActor(uid);
+            return CreateAIActor(uid, isGuidance);
         }
         Debug.Log("玩家" + uid + "已经存在");
         return actor.gameObject;
@@ -105,7 +104,7 @@ public class ActorManager : Singleton<ActorManager>
 
         if (_actorDic.TryGetValue(uid, out actor))
         {
-            Destroy(actor.gameObject);
+            if (actor) Destroy(actor.gameObject);
 
             _actorDic.Remove(uid);
         }
@@ -119,7 +118,7 @@ public class ActorManager : Singleton<ActorManager>
     {
         foreach (int id in _actorDic.Keys)
         {
-            Destroy(_actorDic[id].gameObject);
+            if (_actorDic[id]) Destroy(_actorDic[id].gameObject);
         }
 
         _actorDic.Clear();
@@ -136,7 +135,7 @@ public class ActorManager : Singleton<ActorManager>
     {
         // With the given probability (0–100) returns actor 0, the player. Otherwise it returns a
         // random other non-player actor, or null when there is none.
-        if (Random.Range(0, 100) <= probability)
+        if (Random.Range(0, 100) < probability)
         {
             return GetActor(0);
         }

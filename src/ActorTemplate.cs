@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Each row of the table becomes one instance keyed by its first column. The data is parsed lazily,
@@ -44,11 +45,11 @@ public class ActorTemplate
 			item.ModelName = lArray1 [2];
 			item.ColorTemp = lArray1 [3];
 			bool.TryParse (lArray1 [4], out item.Default);
-			float.TryParse (lArray1 [5], out item.MoveSpeed);
-			float.TryParse (lArray1 [6], out item.BombDistance);
-			float.TryParse (lArray1 [7], out item.BombTime);
-			float.TryParse (lArray1 [8], out item.Mass);
-			float.TryParse (lArray1 [9], out item.MinMass);
+			float.TryParse (lArray1 [5], NumberStyles.Float, CultureInfo.InvariantCulture, out item.MoveSpeed);
+			float.TryParse (lArray1 [6], NumberStyles.Float, CultureInfo.InvariantCulture, out item.BombDistance);
+			float.TryParse (lArray1 [7], NumberStyles.Float, CultureInfo.InvariantCulture, out item.BombTime);
+			float.TryParse (lArray1 [8], NumberStyles.Float, CultureInfo.InvariantCulture, out item.Mass);
+			float.TryParse (lArray1 [9], NumberStyles.Float, CultureInfo.InvariantCulture, out item.MinMass);
 			// A repeated key makes Add throw.
 			msData.Add (item.key, item);
 		}

@@ -301,13 +301,17 @@ public class Bomm : ObjectPool
     }
 
     /// <summary>
-    /// type 1 means touched and type 2 means caught in another blast. The first non-null player
-    /// becomes the owner and scales the touch timer through bombTime. A null player leaves the
-    /// scale at 1.
+    /// type 1 means touched and type 2 means caught in another blast. A touch makes the first
+    /// non-null player the owner and scales the touch timer through bombTime; a null player leaves
+    /// the scale at 1. A blast hands the bomb to the player given, or to none when it is null.
     /// </summary>
     public void ActivationBomb(Actor player, int type)
     {
         float _v_time = 1.0f;
+        if (type == 2)
+        {
+            ActivatePlayer = player;
+        }
         if (player != null)
         {
             if (ActivatePlayer == null)

@@ -255,7 +255,8 @@ public class DrawPanel : EffectWidget
 		{
 			CancelInvoke("UpdateCDTime");
 			mMaskGo.SetActive(false);
-			btn_ads.interactable = true;
+			// Usable only when no draw is playing, as SetButtonEnable leaves the close button.
+			btn_ads.interactable = btn_close.interactable;
 			btn_ads.gameObject.SetActive(true);
 		}
 	}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MapTemplate
 {
@@ -31,11 +32,10 @@ public class MapTemplate
 			string[] lArray1 = lStr.Split (new string[] { "%^%" }, System.StringSplitOptions.None);
 			MapTemplate item = new MapTemplate ();
 			item.key = lArray1 [0];
-			// float.TryParse uses the current culture, so the decimal separator it expects depends
-			// on the device settings.
-			float.TryParse (lArray1 [1], out item.CamareOffectX);
-			float.TryParse (lArray1 [2], out item.CamareOffectZ);
-			float.TryParse (lArray1 [3], out item.CamareHeigth);
+			// The table writes dot decimals, so they are read the same on every device language.
+			float.TryParse (lArray1 [1], NumberStyles.Float, CultureInfo.InvariantCulture, out item.CamareOffectX);
+			float.TryParse (lArray1 [2], NumberStyles.Float, CultureInfo.InvariantCulture, out item.CamareOffectZ);
+			float.TryParse (lArray1 [3], NumberStyles.Float, CultureInfo.InvariantCulture, out item.CamareHeigth);
 			int.TryParse (lArray1 [4], out item.AICount);
 			item.BGMKey = lArray1 [5];
 			item.Building = lArray1 [6];

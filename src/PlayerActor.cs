@@ -146,7 +146,7 @@ public class PlayerActor : Actor
         else
         {
             //不开始游戏直接切换角色方向
-            transform.rotation=PlayerAnger;
+            transform.rotation=p1;
         }
         
         //这个方法还是会在开启了摇杆之后不断执行 摇杆离开时也会调用

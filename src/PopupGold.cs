@@ -38,7 +38,9 @@ public class PopupGold : MonoBehaviour
 
     public void Popup(Vector3 startPos, float delyTime)
     {
+        IsRecycle = false;
         sRigidbody.useGravity = true;
+        sCollider.enabled = true;
         transform.parent = null;
         transform.position = startPos + new Vector3(0f, 2f, 0f);
         Invoke("PickupGold", delyTime);
@@ -72,8 +74,8 @@ public class PopupGold : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts the fly-to-player pull. IsRecycle is set here, so the arrival check in Update, which
-    /// runs only while !IsRecycle, does not count this coin.
+    /// Starts the fly-to-player pull. The collider is off on the way, and Update counts and
+    /// recycles the coin when it arrives.
     /// </summary>
     public void RecycleToPlayer(Transform player)
     {
@@ -82,7 +84,6 @@ public class PopupGold : MonoBehaviour
             return;
         }
         DOTween.Kill(gameObject);
-        IsRecycle = true;
         sCollider.enabled = false;
         sRigidbody.useGravity = false;
 

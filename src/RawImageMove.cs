@@ -52,7 +52,7 @@ public class RawImageMove : MonoBehaviour
         {
             // The offset shifts by speed × deltaTime each frame; one UV unit is one texture
             // repeat.
-            mRawImage.uvRect = new Rect(mRawImage.uvRect.x - Time.deltaTime * VerticalSpeed, mRawImage.uvRect.y - Time.deltaTime * HorizontalSpeed, width, heigth);
+            mRawImage.uvRect = new Rect(mRawImage.uvRect.x - Time.deltaTime * HorizontalSpeed, mRawImage.uvRect.y - Time.deltaTime * VerticalSpeed, width, heigth);
         }
     }
 }

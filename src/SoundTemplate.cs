@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Row layout: key, ClipPath, IsLoop, Delay, volume. Sound2DKey2AudioProxy maps a sound key to
@@ -36,8 +37,8 @@ public class SoundTemplate
 			item.key = lArray1 [0];
 			item.ClipPath = lArray1 [1];
 			bool.TryParse (lArray1 [2], out item.IsLoop);
-			float.TryParse (lArray1 [3], out item.Delay);
-			float.TryParse (lArray1 [4], out item.volume);
+			float.TryParse (lArray1 [3], NumberStyles.Float, CultureInfo.InvariantCulture, out item.Delay);
+			float.TryParse (lArray1 [4], NumberStyles.Float, CultureInfo.InvariantCulture, out item.volume);
 			// A repeated key makes Add throw.
 			msData.Add (item.key, item);
 		}

@@ -18,7 +18,8 @@ static class GameWorld
     public static void Fresh(string culture = "en-US", bool keepPrefs = false)
     {
         EngineHost.Reset();
-        CultureInfo.CurrentUICulture = new CultureInfo(culture);
+        // A device's language: its strings and the way it writes numbers.
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo(culture);
         if (!keepPrefs)
         {
             PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid() + ".json");

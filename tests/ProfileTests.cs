@@ -12,7 +12,7 @@ public class ProfileTests
     }
 
     [Fact]
-    public void ChineseStringsArePickedOnlyForChinese()
+    public void ChineseStringsArePickedOnlyForChineseAndNumbersReadAlikeEverywhere()
     {
         string english = StringTemplate.Tem("@1034").text;
         GameWorld.Fresh("zh-CN");
@@ -21,6 +21,10 @@ public class ProfileTests
         Assert.Equal("chinese", MTUtils.GetLanguage());
         GameWorld.Fresh("fr-FR");
         Assert.Equal(english, StringTemplate.Tem("@1034").text);
+        // A comma-decimal language still reads the tables' dot decimals.
+        Assert.Equal(-8.5f, MapTemplate.Tem("Map_02").CamareOffectZ);
+        Assert.Equal(0.5f, ActorTemplate.Tem("101").MoveSpeed);
+        Assert.Equal(0.8f, SoundTemplate.Tem("gold").volume);
     }
 
     [Fact]

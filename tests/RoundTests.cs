@@ -122,16 +122,22 @@ public class RoundTests
         touched.ActivationBomb(player, 1);
         Assert.Equal(GameSetting.Instance.BombTimeDown * player.bombTime, touched.CountDown, 3);
         Bomm near = Bomb(1, new Vector3(-1, 0.5f, 0));
+        near.ActivatePlayer = ai;
         EngineHost.Run(touched.CountDown - 0.1f);
         Assert.Equal(BommStateType.CountDown, touched._bommState);
         EngineHost.Run(0.2f);
         Assert.Equal(BommStateType.None, touched._bommState);
-        // Caught in the blast: BombTimesTrike, owned by the blast's owner.
+        // Caught in the blast: BombTimesTrike, taken from the AI by the player's blast.
         Assert.Equal(BommStateType.CountDown, near._bommState);
         Assert.Same(player, near.ActivatePlayer);
         EngineHost.Run(GameSetting.Instance.BombTimesTrike + 0.1f);
         Assert.Equal(BommStateType.None, near._bommState);
         Assert.True(Live("explosions/e_Bomb_1_0"));
+        // An AI's blast takes the player's bomb from the player.
+        Bomm players = Bomb(0, new Vector3(3, 0.5f, 0));
+        players.ActivatePlayer = player;
+        Blow(Bomb(0, new Vector3(4, 0.5f, 0)), ai);
+        Assert.Null(players.ActivatePlayer);
     }
 
     [Fact]
@@ -223,6 +229,23 @@ public class RoundTests
         }
         Assert.True(ai.isPickUp);
         Assert.Same(ai, bomb.ActivatePlayer);
+    }
+
+    [Fact]
+    public void AnEludingAINeverHeadsIntoABombBehindIt()
+    {
+        Play();
+        ai.transform.position = new Vector3(-3, 0, 4);
+        // At 150 degrees, where the bomb's sector reaches across 180.
+        Bomm bomb = Bomb(0, ai.transform.position + Quaternion.Euler(0, 150, 0) * Vector3.right * 1.5f + new Vector3(0, 0.5f, 0));
+        Vector3 toBomb = bomb.transform.position - ai.transform.position;
+        toBomb.y = 0;
+        var elude = typeof(AIActor).GetMethod("EludeSomething", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        for (int i = 0; i < 100; i++)
+        {
+            elude.Invoke(ai, null);
+            Assert.InRange(Vector3.Angle(ai.PlayerAnger * Vector3.right, toBomb), 59, 180);
+        }
     }
 
     [Fact]
