@@ -43,8 +43,8 @@ public class AIActor : Actor
 
     protected override void InitState()
     {
-        bool isSameColor;
-        ChangeModel(0, out isSameColor);
+        bool isunclock;
+        ChangeModel(0, out isunclock);
         
         _actorStateDic[ActorStateType.Idle]=new IdleState();
         _actorStateDic[ActorStateType.Move] = new MoveState();
@@ -338,12 +338,12 @@ public class AIActor : Actor
 
         //寻找一个逃离角度
         //判断是否已经完成逃离命令
-        bool isIndexNum=false;
+        bool isHeadingFound=false;
         //遍历次数
         int indexCount=0;
         //是否可以走这个方向
         bool isWalk=true;
-        while(!isIndexNum&&indexCount<40)
+        while(!isHeadingFound&&indexCount<40)
         {
             //生成一个随机角度
             float angle=Random.Range(-180, 180);
@@ -366,7 +366,7 @@ public class AIActor : Actor
             //如果可以走 那么就执行移动
             if(isWalk)
             {
-                isIndexNum=true;
+                isHeadingFound=true;
 
                 PlayerAnger = Quaternion.Euler(0, angle, 0);
                 // False means a safe heading was found and has already been set on PlayerAnger.
@@ -543,36 +543,36 @@ public class AIActor : Actor
         /// </summary>
         public EludeAngle(float angle)
         {
-            float indexAngle=Random.Range(60,90);
+            float spreadAngle=Random.Range(60,90);
 
             if(angle>=0)
             {
                 //正数  例如80  增幅60
-                if(angle+indexAngle>180)
+                if(angle+spreadAngle>180)
                 {
                    //超出界限
-                    MinAngle=angle-indexAngle;
-                    MaxAngle=-180-(180-(angle+indexAngle));
+                    MinAngle=angle-spreadAngle;
+                    MaxAngle=-180-(180-(angle+spreadAngle));
                 }
                 else
                 {
                     //小于界限
-                    MinAngle=angle-indexAngle;
-                    MaxAngle=angle+indexAngle;
+                    MinAngle=angle-spreadAngle;
+                    MaxAngle=angle+spreadAngle;
                 }
             }
             else//负数
             {
-                if(angle-indexAngle<-180)
+                if(angle-spreadAngle<-180)
                 {
                   //超出界限
-                    MinAngle=180-(-180-(angle-indexAngle));
-                    MaxAngle=angle+indexAngle;
+                    MinAngle=180-(-180-(angle-spreadAngle));
+                    MaxAngle=angle+spreadAngle;
                 }
                 else
                 {
-                    MinAngle=angle-indexAngle;
-                    MaxAngle=angle+indexAngle;
+                    MinAngle=angle-spreadAngle;
+                    MaxAngle=angle+spreadAngle;
                 }
                 
             }

@@ -971,11 +971,11 @@ public abstract class Actor :MonoBehaviour
     /// Sets the index directly; out-of-range values snap to 0 (too high) or the last body
     /// (negative).
     /// </summary>
-    public List<ColorTemplate> ChangeModel(out bool isunclock,int offect)
+    public List<ColorTemplate> ChangeModel(out bool isunclock,int index)
     {
         isunclock = false;
         List<ColorTemplate> list = new List<ColorTemplate>();
-        Model_Index = offect;
+        Model_Index = index;
         if (Model_Index >= lis_BodyData.Count)
         {
             Model_Index = 0;

@@ -72,13 +72,13 @@ public class ActorManager : Singleton<ActorManager>
             {
                 // Each uid draws from its own block of 20 rank templates. Example: uid 2 picks an
                 // id from 1040 to 1059.
-                RankTemplate aiActor = RankTemplate.Tem(new object[] {
+                RankTemplate rankTemp = RankTemplate.Tem(new object[] {
                         Random.Range(1000 + uid * 20, 1000 + uid * 20 + 20),
                     });
 
-                actor._name = aiActor.PlayerName;
+                actor._name = rankTemp.PlayerName;
 
-                actor._flag = aiActor.NationalFlag.ToLower();
+                actor._flag = rankTemp.NationalFlag.ToLower();
             }
             else
             {

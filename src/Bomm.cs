@@ -307,7 +307,7 @@ public class Bomm : ObjectPool
     /// </summary>
     public void ActivationBomb(Actor player, int type)
     {
-        float _v_time = 1.0f;
+        float timeScale = 1.0f;
         if (type == 2)
         {
             ActivatePlayer = player;
@@ -317,7 +317,7 @@ public class Bomm : ObjectPool
             if (ActivatePlayer == null)
             {
                 ActivatePlayer = player;
-                _v_time = player.bombTime;
+                timeScale = player.bombTime;
             }
         }
         if (_bommType == BommType.Landmine)
@@ -345,7 +345,7 @@ public class Bomm : ObjectPool
             {
                 // Example: with BombTimeDown 3 and an owner bombTime of 0.5, the bomb blows in 1.5
                 // s.
-                BombTime = GameSetting.Instance.BombTimeDown * _v_time;
+                BombTime = GameSetting.Instance.BombTimeDown * timeScale;
             }
             else if (type == 2)
             {

@@ -40,28 +40,28 @@ public class ColliderMessage : MonoBehaviour
     /// <summary>
     /// Listeners get the collision plus this component as sender.
     /// </summary>
-    void OnCollisionEnter(Collision ball)
+    void OnCollisionEnter(Collision collision)
     {
         // ED_CollisionEnter fires only if the other object also carries a ColliderMessage.
         // ED_CollisionTag fires for every collision, after it.
-        if (ball.gameObject.GetComponent<ColliderMessage>() != null && ED_CollisionEnter != null)
+        if (collision.gameObject.GetComponent<ColliderMessage>() != null && ED_CollisionEnter != null)
         {
-            ED_CollisionEnter(ball, this);
+            ED_CollisionEnter(collision, this);
         }
         if (ED_CollisionTag != null)
         {
-            ED_CollisionTag(ball, this);
+            ED_CollisionTag(collision, this);
         }
 
     }
-    void OnTriggerEnter(Collider ball)
+    void OnTriggerEnter(Collider other)
     {
 
-        ColliderMessage p = ball.gameObject.GetComponent<ColliderMessage>();
+        ColliderMessage p = other.gameObject.GetComponent<ColliderMessage>();
         // Fires for any collider, whether or not it has a ColliderMessage.
         if (ED_TriggerEnter != null)
         {
-            ED_TriggerEnter(ball, this);
+            ED_TriggerEnter(other, this);
         }
      
     }

@@ -10,7 +10,7 @@ public class DestroyBorder : MonoBehaviour
     /// <summary>
     /// Takes a 2D collider, unlike the 3D events ColliderMessage raises.
     /// </summary>
-    void OnColliderMessageEnter(Collider2D ball,ColliderMessage p2)
+    void OnColliderMessageEnter(Collider2D other,ColliderMessage sender)
     {
     }
 }

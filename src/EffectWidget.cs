@@ -7,7 +7,7 @@ using UnityEngine.Serialization;
 /// </summary>
 public abstract class EffectWidget : MonoBehaviour
 {
-    private RectTransform mCanvasScaler;
+    private RectTransform mCanvasRect;
     private CanvasGroup mCanvasGroup;
     private CanvasGroup mCutScreen;
 
@@ -15,9 +15,9 @@ public abstract class EffectWidget : MonoBehaviour
     {
         // Needs a scene object named "Canvas" with a RectTransform, holding a child CutScreen with
         // a CanvasGroup. Its height is the slide distance for all moves.
-        mCanvasScaler = GameObject.Find("Canvas").GetComponent<RectTransform>();
+        mCanvasRect = GameObject.Find("Canvas").GetComponent<RectTransform>();
         mCanvasGroup = gameObject.GetComponent<CanvasGroup>();
-        mCutScreen = mCanvasScaler.gameObject.FindComponent<CanvasGroup>("CutScreen");
+        mCutScreen = mCanvasRect.gameObject.FindComponent<CanvasGroup>("CutScreen");
         
         // A CanvasGroup is added if missing, so every later method can use mCanvasGroup without a
         // null check.
@@ -53,7 +53,7 @@ public abstract class EffectWidget : MonoBehaviour
     {
         // Offsets by whole canvas heights. With a height of 1920, 1 gives y=1920 and -1 gives
         // y=-1920.
-        gameObject.transform.localPosition = new Vector2(0, StartPos * mCanvasScaler.sizeDelta.y);
+        gameObject.transform.localPosition = new Vector2(0, StartPos * mCanvasRect.sizeDelta.y);
     }
 
     /// <summary> Effect中にタッチされないようにブロックをする。 </summary>
@@ -139,7 +139,7 @@ public abstract class EffectWidget : MonoBehaviour
 
         // Keeps the current x and ends one canvas height up, fully off screen for a centred
         // widget.
-        gameObject.transform.DOLocalMove(new Vector2(gameObject.transform.localPosition.x, mCanvasScaler.sizeDelta.y), duration)
+        gameObject.transform.DOLocalMove(new Vector2(gameObject.transform.localPosition.x, mCanvasRect.sizeDelta.y), duration)
             .SetEase(ease)
             .OnComplete(() =>
             {
@@ -157,7 +157,7 @@ public abstract class EffectWidget : MonoBehaviour
 
         mCanvasGroup.DOKill(false);
 
-        gameObject.transform.DOLocalMove(new Vector2(gameObject.transform.localPosition.x, -mCanvasScaler.sizeDelta.y), duration)
+        gameObject.transform.DOLocalMove(new Vector2(gameObject.transform.localPosition.x, -mCanvasRect.sizeDelta.y), duration)
             .SetEase(ease)
             .OnComplete(() =>
             {

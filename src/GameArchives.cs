@@ -66,19 +66,19 @@ public class GameArchives
                 UpdateUnclock();
             }
 
-            string[] key = new string[gc_highscores.scores.Length];
+            string[] userIds = new string[gc_highscores.scores.Length];
             string myScores = "Highscores:\n";
             int i = 0;
             foreach (IScore score in gc_highscores.scores)
             {
                 myScores += "\t" + score.userID + " " + score.formattedValue + " " + score.date + "\n"; ;
                 Debug.Log("---2---" + myScores);
-                key[i] = score.userID;
+                userIds[i] = score.userID;
                 i++;
             }
 
             // The loaded users are only logged; nothing is stored from them.
-            Social.LoadUsers(key, (Users) =>
+            Social.LoadUsers(userIds, (Users) =>
             {
                 foreach (var user in Users)
                 {
@@ -842,7 +842,7 @@ public class GameArchives
         // The chance of an item win grows with each consecutive miss: defaultGiftRatio plus
         // oneTimePlusGiftRatio times the miss count. A win sets the miss count back to 0.
         float randomTarget = GameSetting.Instance.defaultGiftRatio + GameSetting.Instance.oneTimePlusGiftRatio * GetLotteryTimes();
-        float result = UnityEngine.Random.Range(0f, 1f);
+        float winRoll = UnityEngine.Random.Range(0f, 1f);
         int totalTimes = GetLotteryTotalTimes();
 
         //第一次赠送复活复制器
@@ -858,26 +858,26 @@ public class GameArchives
         }
         else
         {
-            if (result <= randomTarget)
+            if (winRoll <= randomTarget)
             {
                 ResetLotteryTimes();
                 List<ShopTemplate> Lis_ShopTemplate = ShopTemplate.Lis();
-                float ratio = 0f;
+                float totalRatio = 0f;
                 for (int i = 0; i < Lis_ShopTemplate.Count; i++)
                 {
-                    ratio += Lis_ShopTemplate[i].GiftRatio;
+                    totalRatio += Lis_ShopTemplate[i].GiftRatio;
                 }
                 // This is a weighted pick. Each template's GiftRatio is added to a running sum,
                 // and the first template whose running share of the total covers the roll is
                 // chosen. Templates with a ratio of zero can never be chosen.
-                float result2 = UnityEngine.Random.Range(0f, 1f);
-                float max2 = 0;
+                float pickRoll = UnityEngine.Random.Range(0f, 1f);
+                float runningRatio = 0;
                 for (int i = 0; i < Lis_ShopTemplate.Count; i++)
                 {
                     if (Lis_ShopTemplate[i].GiftRatio != 0)
                     {
-                        max2 += Lis_ShopTemplate[i].GiftRatio;
-                        if (result2 <= max2 / ratio)
+                        runningRatio += Lis_ShopTemplate[i].GiftRatio;
+                        if (pickRoll <= runningRatio / totalRatio)
                         {
                             ActorTemplate actor = ActorTemplate.Tem(Lis_ShopTemplate[i].ModelName);
                             // An item the player already owns is turned into the 150-coin reward.
@@ -903,18 +903,18 @@ public class GameArchives
             else
             {
                 AddLotteryTimes();
-                float result2 = UnityEngine.Random.Range(0f, 1f);
+                float coinRoll = UnityEngine.Random.Range(0f, 1f);
                 // The coin tiers have these chances: 50 coins 70%, 150 coins 25%, 300 coins 2.5%,
                 // 500 coins 2.5%.
-                if (result2 <= 0.7f)
+                if (coinRoll <= 0.7f)
                 {
                     return "coin_50_1";
                 }
-                else if (result2 <= 0.95f)
+                else if (coinRoll <= 0.95f)
                 {
                     return "coin_150_2";
                 }
-                else if (result2 <= 0.975f)
+                else if (coinRoll <= 0.975f)
                 {
                     return "coin_300_3";
                 }
@@ -1017,10 +1017,10 @@ public class GameArchives
     /// 选择颜色
     /// </summary>
     /// <param name="index"></param>
-    public static void SetSelectColor(int key)
+    public static void SetSelectColor(int index)
     {
-        PlayerColor = key;
-        PlayerPrefs.SetInt("GA-PlayerColor", key);
+        PlayerColor = index;
+        PlayerPrefs.SetInt("GA-PlayerColor", index);
         PlayerPrefs.Save();
     }
 

@@ -22,7 +22,7 @@ public class HandlePanel : EffectWidget
     RectTransform Rect_P_Rocker;
     RectTransform Rect_Rocker;
     Quaternion Player_Orientation;
-    Vector3 po = Vector3.zero;
+    Vector3 moveEuler = Vector3.zero;
     RectTransform sCanvas,Rect_HUDUI, sp_hud;
     bool isDrag = false;
     float euler_y;
@@ -80,10 +80,10 @@ public class HandlePanel : EffectWidget
     {
         Vector2 old_pos = Rect_P_Rocker.anchoredPosition;
         euler_y = UGUITools.GetAngleMin(Rect_P_Rocker.anchoredPosition + Vector2.up, Rect_P_Rocker.anchoredPosition, rect.anchoredPosition);
-        // Only the y angle is set, so x and z of po stay zero and the rotation is a pure turn
+        // Only the y angle is set, so x and z of moveEuler stay zero and the rotation is a pure turn
         // about the vertical axis, offset by 90 degrees.
-        po.y = euler_y - 90;
-        Player_Orientation = Quaternion.Euler(po);
+        moveEuler.y = euler_y - 90;
+        Player_Orientation = Quaternion.Euler(moveEuler);
         OnMoveAngle?.Invoke(Player_Orientation);
 
        

@@ -13,8 +13,8 @@ public class PlayerActor : Actor
         Model_Index=GameArchives.PlayerModel;
         Color_Index=GameArchives.PlayerColor;
 
-        bool isSameColor;
-        ChangeModel(0, out isSameColor);
+        bool isunclock;
+        ChangeModel(0, out isunclock);
         _actorStateDic[ActorStateType.Idle]=new IdleState();
         _actorStateDic[ActorStateType.Move] = new MoveState();
         _actorStateDic[ActorStateType.Carry] = new CarryState();
@@ -116,7 +116,7 @@ public class PlayerActor : Actor
         direction = transform.right * Speed;
         moveDirection = (transform.position + direction);
     }
-    public void HandleMoveAngle(Quaternion p1)
+    public void HandleMoveAngle(Quaternion rotation)
     {
         //如果开始游戏
         if(_isStartGame)
@@ -146,11 +146,11 @@ public class PlayerActor : Actor
         else
         {
             //不开始游戏直接切换角色方向
-            transform.rotation=p1;
+            transform.rotation=rotation;
         }
         
         //这个方法还是会在开启了摇杆之后不断执行 摇杆离开时也会调用
-        PlayerAnger = p1;
+        PlayerAnger = rotation;
     }
 
     public void HandleMoveEnd()

@@ -149,10 +149,10 @@ public class PopupGold : MonoBehaviour
 
     private void PlayEffect()
     {
-        ParticleSystem component = Singleton<PoolManager>.Instance.CreatePool("gold/gold02", PoolType.Effect, null).GetComponent<ParticleSystem>();
-        component.Play();
-        component.transform.position = transform.position;
-        Singleton<PoolManager>.Instance.RecyclePool(2f, component.gameObject, true);
+        ParticleSystem ps = Singleton<PoolManager>.Instance.CreatePool("gold/gold02", PoolType.Effect, null).GetComponent<ParticleSystem>();
+        ps.Play();
+        ps.transform.position = transform.position;
+        Singleton<PoolManager>.Instance.RecyclePool(2f, ps.gameObject, true);
     }
 
     private bool IsGrounded()

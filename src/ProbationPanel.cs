@@ -118,8 +118,8 @@ public class ProbationPanel : EffectWidget
 			ActorTemplate actorTemplate = ActorTemplate.Tem(ProbationTemp.ModelName);
 			GameArchives.IsProbationPlayer = true;
 			GameArchives.PlayerProbationModelKey = actorTemplate.ModelName;
-			bool modelNeedLoad;
-			sPlayerActor.ChangeModel(actorTemplate.ModelName, out modelNeedLoad, needEvent: true);
+			bool isunclock;
+			sPlayerActor.ChangeModel(actorTemplate.ModelName, out isunclock, needEvent: true);
 			// Color is applied again after the model swap.
 			sPlayerActor.ChangeColor(GameArchives.PlayerColor);
 		}

@@ -304,8 +304,8 @@ public class ShopPanel : EffectWidget
 			RefreshNew(actorTemplate.ModelName);
 			SelectActor(actorTemplate);
 			SampleSound2D.PlayEffect("hero");
-			bool modelNeedLoad;
-			sPlayerActor.ChangeModel(actorTemplate.ModelName, out modelNeedLoad, needEvent: false);
+			bool isunclock;
+			sPlayerActor.ChangeModel(actorTemplate.ModelName, out isunclock, needEvent: false);
 			sPlayerActor.ChangeColor(GameArchives.PlayerColor);
 			ActorContent.UpdateShow();
 			// Range(0,10) > 5 picks Idle for 6..9, so roughly 40% Idle and 60% Happy.
@@ -334,8 +334,8 @@ public class ShopPanel : EffectWidget
 		if (temp.ItemType == 1)
 		{
 			ActorTemplate actorTemplate = ActorTemplate.Tem(temp.ModelName);
-			bool modelNeedLoad;
-			sPlayerActor.ChangeModel(actorTemplate.ModelName, out modelNeedLoad, needEvent: true);
+			bool isunclock;
+			sPlayerActor.ChangeModel(actorTemplate.ModelName, out isunclock, needEvent: true);
 			sPlayerActor.ChangeColor(GameArchives.PlayerColor);
 			ActorContent.UpdateShow();
 		}
@@ -356,8 +356,8 @@ public class ShopPanel : EffectWidget
 			{
 				ActorTemplate actorTemplate = ActorTemplate.Tem(temp.ModelName);
 				GameArchives.ShopUnclock("3", actorTemplate.ModelName);
-				bool modelNeedLoad;
-				sPlayerActor.ChangeModel(actorTemplate.ModelName, out modelNeedLoad, needEvent: true);
+				bool isunclock;
+				sPlayerActor.ChangeModel(actorTemplate.ModelName, out isunclock, needEvent: true);
 				sPlayerActor.ChangeColor(GameArchives.PlayerColor);
 				ActorContent.UpdateShow();
 				UpdateCount();
@@ -400,8 +400,8 @@ public class ShopPanel : EffectWidget
 		// Shows the trial skin if one is active, otherwise the saved model.
 		if (GameArchives.IsProbationPlayer)
 		{
-			bool modelNeedLoad;
-			sPlayerActor.ChangeModel(GameArchives.PlayerProbationModelKey, out modelNeedLoad, needEvent: true);
+			bool isunclock;
+			sPlayerActor.ChangeModel(GameArchives.PlayerProbationModelKey, out isunclock, needEvent: true);
 		}
 		else
 		{
@@ -434,13 +434,13 @@ public class ShopPanel : EffectWidget
 		// been selected.
 		if (SelectTemp.ItemType == 2)
 		{
-			Bomm component = Singleton<PoolManager>.Instance.CreatePool("Bomb_0", PoolType.Bomm, bomb).GetComponent<Bomm>();
-			component._isShop = true;
+			Bomm previewBomb = Singleton<PoolManager>.Instance.CreatePool("Bomb_0", PoolType.Bomm, bomb).GetComponent<Bomm>();
+			previewBomb._isShop = true;
 			// The effect path is built from the effect's ModelName, so the asset names must match
 			// that pattern.
-			component._effectName = "explosions/e_bomb_0_" + SelectTemp.ModelName;
-			component.TransState(BommStateType.Birth);
-			component.transform.position = bomb.transform.position + new Vector3(0f, 3f, 0f);
+			previewBomb._effectName = "explosions/e_bomb_0_" + SelectTemp.ModelName;
+			previewBomb.TransState(BommStateType.Birth);
+			previewBomb.transform.position = bomb.transform.position + new Vector3(0f, 3f, 0f);
 		}
 	}
 

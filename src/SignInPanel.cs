@@ -91,7 +91,7 @@ public class SignInPanel : EffectWidget
                     eventer.enabled = true;
                     // Animation event lets the today-slot's animation perform the check-in as well
                     // as a click.
-                    eventer.SetCallBackEvent("DoSignIn", OnClickC);
+                    eventer.SetCallBackEvent("DoSignIn", OnClickToday);
                 }
             }
             else if (SignInDay % 7 < day)
@@ -108,9 +108,9 @@ public class SignInPanel : EffectWidget
                 signedMark.SetActive(true);
                 btnToday.gameObject.SetActive(false);
             }
-            btnNotYet.onClick.AddListener(OnClickB);
-            btnSigned.onClick.AddListener(OnClickA);
-            btnToday.onClick.AddListener(OnClickC);
+            btnNotYet.onClick.AddListener(OnClickNotYet);
+            btnSigned.onClick.AddListener(OnClickSigned);
+            btnToday.onClick.AddListener(OnClickToday);
             Lis_OneItem.Add(oneItem);
         }
 
@@ -129,21 +129,21 @@ public class SignInPanel : EffectWidget
     {
     }
 
-    void OnClickA()
+    void OnClickSigned()
     {
         PopupTipsPanel.PopupTips("今天已经签到过了");
     }
 
-    void OnClickB()
+    void OnClickNotYet()
     {
         PopupTipsPanel.PopupTips("先签到之前的");
     }
 
-    void OnClickC()
+    void OnClickToday()
     {
         if (IsSignIn)
         {
-            OnClickA();
+            OnClickSigned();
             return;
         }
         // Reward is taken from the entry at the current index before it is advanced.
