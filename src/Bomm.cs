@@ -213,7 +213,7 @@ public class Bomm : ObjectPool
                 ParticleSystem ps = Singleton<PoolManager>.Instance.CreatePool(efname,
                     PoolType.Effect, null).GetComponent<ParticleSystem>();
                 ps.Play();
-                ps.transform.position = base.transform.position;
+                ps.transform.position = transform.position;
                 // The particle effect goes back to the pool after 2 s.
                 Singleton<PoolManager>.Instance.RecyclePool(2f, ps.gameObject, false);
 

@@ -79,22 +79,22 @@ public class CommodityItem : MonoBehaviour
 
 	private void Awake()
 	{
-		sp_icon = MTUtils.FindComponent<Image>(base.gameObject, "sp_icon");
-		tx_price = MTUtils.FindComponent<Text>(base.gameObject, "tx_price");
-		sp_lock = MTUtils.FindGameObject(base.gameObject, "sp_lock");
-		sp_inuse = MTUtils.FindGameObject(base.gameObject, "sp_inuse");
-		sp_select = MTUtils.FindGameObject(base.gameObject, "sp_select");
-		sp_new = MTUtils.FindGameObject(base.gameObject, "sp_new");
-		btn_use = MTUtils.FindComponent<Button>(base.gameObject, "Btn_Use");
-		btn_buy = MTUtils.FindComponent<Button>(base.gameObject, "Btn_Buy");
-		btn_ads = MTUtils.FindComponent<Button>(base.gameObject, "Btn_Ads");
+		sp_icon = MTUtils.FindComponent<Image>(gameObject, "sp_icon");
+		tx_price = MTUtils.FindComponent<Text>(gameObject, "tx_price");
+		sp_lock = MTUtils.FindGameObject(gameObject, "sp_lock");
+		sp_inuse = MTUtils.FindGameObject(gameObject, "sp_inuse");
+		sp_select = MTUtils.FindGameObject(gameObject, "sp_select");
+		sp_new = MTUtils.FindGameObject(gameObject, "sp_new");
+		btn_use = MTUtils.FindComponent<Button>(gameObject, "Btn_Use");
+		btn_buy = MTUtils.FindComponent<Button>(gameObject, "Btn_Buy");
+		btn_ads = MTUtils.FindComponent<Button>(gameObject, "Btn_Ads");
 	}
 
 	private void Start()
 	{
 		// Listeners go on in Start: the shop's model item is hidden before it starts, so only the
 		// clones get them.
-		MTUtils.FindComponent<Button>(base.gameObject, "Btn_Select").onClick.AddListener(() => ED_OnClickSelect?.Invoke(mTemp));
+		MTUtils.FindComponent<Button>(gameObject, "Btn_Select").onClick.AddListener(() => ED_OnClickSelect?.Invoke(mTemp));
 		btn_use.onClick.AddListener(() => ED_OnClickUse?.Invoke(mTemp));
 		btn_buy.onClick.AddListener(() => ED_OnClickBuy?.Invoke(mTemp));
 		btn_ads.onClick.AddListener(OnClickAds);

@@ -143,7 +143,7 @@ public class PopupGold : MonoBehaviour
             transform.parent = null;
             Singleton<PoolManager>.Instance.RecycleObj(gameObject);
         }).SetEase(Ease.Linear).SetId(gameObject);
-        transform.Find("shadowRoot").gameObject.SetActive(value: false);
+        transform.Find("shadowRoot").gameObject.SetActive(false);
         return true;
     }
 

@@ -16,9 +16,9 @@ public class ProbationPanel : EffectWidget
 
 	protected override void SuperOnAwake()
 	{
-		sp_Icon = MTUtils.FindComponent<Image>(base.gameObject, "Icon");
-		MTUtils.FindComponent<Button>(base.gameObject, "Btn_Ads").onClick.AddListener(PlayAds);
-		MTUtils.FindComponent<Button>(base.gameObject, "Btn_NoNeed").onClick.AddListener(delegate
+		sp_Icon = MTUtils.FindComponent<Image>(gameObject, "Icon");
+		MTUtils.FindComponent<Button>(gameObject, "Btn_Ads").onClick.AddListener(PlayAds);
+		MTUtils.FindComponent<Button>(gameObject, "Btn_NoNeed").onClick.AddListener(delegate
 		{
 			FadeOutAndDestroy(null, 0.3f, Ease.Linear);
 		});

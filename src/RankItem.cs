@@ -36,10 +36,10 @@ public class RankItem : MonoBehaviour
 
 	private void Awake()
 	{
-		tx_Ranking = MTUtils.FindComponent<Text>(base.gameObject, "tx_ranking");
-		tx_Name = MTUtils.FindComponent<Text>(base.gameObject, "tx_name");
-		tx_Score = MTUtils.FindComponent<Text>(base.gameObject, "tx_BestTime");
-		tx_Kills = MTUtils.FindComponent<Text>(base.gameObject, "tx_Kills");
+		tx_Ranking = MTUtils.FindComponent<Text>(gameObject, "tx_ranking");
+		tx_Name = MTUtils.FindComponent<Text>(gameObject, "tx_name");
+		tx_Score = MTUtils.FindComponent<Text>(gameObject, "tx_BestTime");
+		tx_Kills = MTUtils.FindComponent<Text>(gameObject, "tx_Kills");
 	}
 
 	private void Start()

@@ -60,8 +60,7 @@ public class ResourceManager {
     {
         string imageName = imagePath + "/" + name + ".png";
         try {
-            byte[] pngData = File.ReadAllBytes(imageName);
-            return pngData;
+            return File.ReadAllBytes(imageName);
         } catch (Exception) {            
             return null;
         }        

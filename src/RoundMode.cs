@@ -132,7 +132,7 @@ public class RoundMode : SceneModeProxy<GameScene>
     public static int PickBombType(int roll)
     {
         GameSetting s = GameSetting.Instance;
-        return roll < s.RedBombProb ? 0 : roll < s.LandmineBombProb ? 1 : roll < s.FrozenBombProb ? 2 : 3;
+        return (int)(roll < s.RedBombProb ? BommType.Normal : roll < s.LandmineBombProb ? BommType.Red : roll < s.FrozenBombProb ? BommType.Landmine : BommType.Frozen);
     }
 
     //slot: 引导炸弹位置, -1 随机

@@ -84,27 +84,27 @@ public class ShopPanel : EffectWidget
 		bomb = MTUtils.FindGameObjectByName(ModelParent, "bomb");
 		player = MTUtils.FindGameObjectByName(ModelParent, "player");
 		sAn_PreviewPlatform = PreviewPlatform.GetComponent<Animator>();
-		sAnimator = base.gameObject.GetComponent<Animator>();
-		Model_Commodity = MTUtils.FindComponent<CommodityItem>(base.gameObject, "Item");
-		Model_Commodity.gameObject.SetActive(value: false);
-		ActorContent = MTUtils.FindComponent<ListScrollRect>(base.gameObject, "ActorContent");
-		EffectContent = MTUtils.FindComponent<ListScrollRect>(base.gameObject, "EffectContent");
-		MTUtils.FindComponent<Button>(base.gameObject, "Btn_Actor").onClick.AddListener(OnClickActor);
-		MTUtils.FindComponent<Button>(base.gameObject, "Btn_Effect").onClick.AddListener(OnClickEffect);
-		MTUtils.FindComponent<Button>(base.gameObject, "Btn_Close").onClick.AddListener(OnClickClose);
-		select_Actor = MTUtils.FindComponent<RectTransform>(base.gameObject, "select_Actor");
-		select_Effect = MTUtils.FindComponent<RectTransform>(base.gameObject, "select_Effect");
-		actorNewGo = MTUtils.FindGameObject(base.gameObject, "new_Actor");
-		effectNewGo = MTUtils.FindGameObject(base.gameObject, "new_Effect");
-		attribute = MTUtils.FindComponent<RectTransform>(base.gameObject, "attribute");
-		slider_move = MTUtils.FindComponent<UGUISlider>(base.gameObject, "slider_move");
-		slider_radius = MTUtils.FindComponent<UGUISlider>(base.gameObject, "slider_radius");
-		slider_time = MTUtils.FindComponent<UGUISlider>(base.gameObject, "slider_time");
-		tx_move = MTUtils.FindComponent<Text>(base.gameObject, "tx_move");
-		tx_radius = MTUtils.FindComponent<Text>(base.gameObject, "tx_radius");
-		tx_time = MTUtils.FindComponent<Text>(base.gameObject, "tx_time");
-		slider_actor = MTUtils.FindComponent<UGUISlider>(base.gameObject, "slider_actor");
-		tx_actor = MTUtils.FindComponent<Text>(base.gameObject, "tx_actor");
+		sAnimator = gameObject.GetComponent<Animator>();
+		Model_Commodity = MTUtils.FindComponent<CommodityItem>(gameObject, "Item");
+		Model_Commodity.gameObject.SetActive(false);
+		ActorContent = MTUtils.FindComponent<ListScrollRect>(gameObject, "ActorContent");
+		EffectContent = MTUtils.FindComponent<ListScrollRect>(gameObject, "EffectContent");
+		MTUtils.FindComponent<Button>(gameObject, "Btn_Actor").onClick.AddListener(OnClickActor);
+		MTUtils.FindComponent<Button>(gameObject, "Btn_Effect").onClick.AddListener(OnClickEffect);
+		MTUtils.FindComponent<Button>(gameObject, "Btn_Close").onClick.AddListener(OnClickClose);
+		select_Actor = MTUtils.FindComponent<RectTransform>(gameObject, "select_Actor");
+		select_Effect = MTUtils.FindComponent<RectTransform>(gameObject, "select_Effect");
+		actorNewGo = MTUtils.FindGameObject(gameObject, "new_Actor");
+		effectNewGo = MTUtils.FindGameObject(gameObject, "new_Effect");
+		attribute = MTUtils.FindComponent<RectTransform>(gameObject, "attribute");
+		slider_move = MTUtils.FindComponent<UGUISlider>(gameObject, "slider_move");
+		slider_radius = MTUtils.FindComponent<UGUISlider>(gameObject, "slider_radius");
+		slider_time = MTUtils.FindComponent<UGUISlider>(gameObject, "slider_time");
+		tx_move = MTUtils.FindComponent<Text>(gameObject, "tx_move");
+		tx_radius = MTUtils.FindComponent<Text>(gameObject, "tx_radius");
+		tx_time = MTUtils.FindComponent<Text>(gameObject, "tx_time");
+		slider_actor = MTUtils.FindComponent<UGUISlider>(gameObject, "slider_actor");
+		tx_actor = MTUtils.FindComponent<Text>(gameObject, "tx_actor");
 		GoldPanel.Create(attribute.transform.parent.gameObject);
 		List<ShopTemplate> list = ShopTemplate.Lis();
 		// Splits templates into skin and effect lists, counts unlocked skins, and picks the
@@ -148,7 +148,7 @@ public class ShopPanel : EffectWidget
 		PreviewPlatform.transform.position = sPlayerActor.transform.position;
 		// Progress is the fraction unlocked, e.g. 3 of 12 skins gives 0.25; an empty skin list
 		// would divide by zero.
-		slider_actor.TweenAdd((float)UnclockActorCount * 1f / (float)Lis_ActorTemp.Count);
+		slider_actor.TweenAdd(UnclockActorCount * 1f / Lis_ActorTemp.Count);
 		tx_actor.text = UnclockActorCount + "/" + Lis_ActorTemp.Count;
 		ActorContent.ED_UpdateItem += ActorUpdateItemInfo;
 		ActorContent.ListViewTranCount(Lis_ActorTemp.Count, ActorInstantiateItem);
@@ -180,7 +180,7 @@ public class ShopPanel : EffectWidget
 				UnclockActorCount++;
 			}
 		}
-		slider_actor.TweenAdd((float)UnclockActorCount * 1f / (float)Lis_ActorTemp.Count);
+		slider_actor.TweenAdd(UnclockActorCount * 1f / Lis_ActorTemp.Count);
 		tx_actor.text = UnclockActorCount + "/" + Lis_ActorTemp.Count;
 	}
 
@@ -235,7 +235,7 @@ public class ShopPanel : EffectWidget
 			// effect is ignored.
 			if (GameArchives.IsProbationBomb)
 			{
-				if (!(GameArchives.BombProbationEffectKey == Lis_EffectTemp[i].ModelName))
+				if (GameArchives.BombProbationEffectKey != Lis_EffectTemp[i].ModelName)
 				{
 					continue;
 				}
@@ -248,10 +248,10 @@ public class ShopPanel : EffectWidget
 				break;
 			}
 		}
-		ActorContent.mScrollRect.gameObject.SetActive(value: false);
-		EffectContent.mScrollRect.gameObject.SetActive(value: true);
-		select_Actor.gameObject.SetActive(value: false);
-		select_Effect.gameObject.SetActive(value: true);
+		ActorContent.mScrollRect.gameObject.SetActive(false);
+		EffectContent.mScrollRect.gameObject.SetActive(true);
+		select_Actor.gameObject.SetActive(false);
+		select_Effect.gameObject.SetActive(true);
 	}
 
 	private void OnClickActor()
@@ -260,7 +260,7 @@ public class ShopPanel : EffectWidget
 		{
 			if (GameArchives.IsProbationPlayer)
 			{
-				if (!(GameArchives.PlayerProbationModelKey == ActorTemplate.Tem(Lis_ActorTemp[i].ModelName).ModelName))
+				if (GameArchives.PlayerProbationModelKey != ActorTemplate.Tem(Lis_ActorTemp[i].ModelName).ModelName)
 				{
 					continue;
 				}
@@ -273,10 +273,10 @@ public class ShopPanel : EffectWidget
 				break;
 			}
 		}
-		ActorContent.mScrollRect.gameObject.SetActive(value: true);
-		EffectContent.mScrollRect.gameObject.SetActive(value: false);
-		select_Actor.gameObject.SetActive(value: true);
-		select_Effect.gameObject.SetActive(value: false);
+		ActorContent.mScrollRect.gameObject.SetActive(true);
+		EffectContent.mScrollRect.gameObject.SetActive(false);
+		select_Actor.gameObject.SetActive(true);
+		select_Effect.gameObject.SetActive(false);
 	}
 
 	private void OnSelectSkin(ShopTemplate temp)
@@ -292,14 +292,14 @@ public class ShopPanel : EffectWidget
 		{
 			if (!attribute.gameObject.activeSelf)
 			{
-				attribute.gameObject.SetActive(value: true);
+				attribute.gameObject.SetActive(true);
 			}
 			sAn_PreviewPlatform.Play("rot", 0, 0f);
 			sCameraMove.TargetOffset = new Vector3(0f, -1.7f, 0f);
 			sCameraMove.Height = 3f;
 			sCameraMove.Distance = 4.5f;
-			bomb.gameObject.SetActive(value: false);
-			player.gameObject.SetActive(value: true);
+			bomb.gameObject.SetActive(false);
+			player.gameObject.SetActive(true);
 			ActorTemplate actorTemplate = ActorTemplate.Tem(temp.ModelName);
 			RefreshNew(actorTemplate.ModelName);
 			SelectActor(actorTemplate);
@@ -319,10 +319,10 @@ public class ShopPanel : EffectWidget
 			sCameraMove.Distance = 11f;
 			if (attribute.gameObject.activeSelf)
 			{
-				attribute.gameObject.SetActive(value: false);
+				attribute.gameObject.SetActive(false);
 			}
-			bomb.gameObject.SetActive(value: true);
-			player.gameObject.SetActive(value: false);
+			bomb.gameObject.SetActive(true);
+			player.gameObject.SetActive(false);
 			// Drops a preview bomb straight away and then every 2 seconds until cancelled.
 			InvokeRepeating("PlayBombEffect", 0f, 2f);
 			EffectContent.UpdateShow();
@@ -456,25 +456,25 @@ public class ShopPanel : EffectWidget
 		}
 		if (GameArchives.newUnlockItemList.Count == 0)
 		{
-			actorNewGo.SetActive(value: false);
-			effectNewGo.SetActive(value: false);
+			actorNewGo.SetActive(false);
+			effectNewGo.SetActive(false);
 			return;
 		}
 		if (GameArchives.newUnlockActorList.Count > 0)
 		{
-			actorNewGo.SetActive(value: true);
+			actorNewGo.SetActive(true);
 		}
 		else
 		{
-			actorNewGo.SetActive(value: false);
+			actorNewGo.SetActive(false);
 		}
 		if (GameArchives.newUnlockEffectList.Count > 0)
 		{
-			effectNewGo.SetActive(value: true);
+			effectNewGo.SetActive(true);
 		}
 		else
 		{
-			effectNewGo.SetActive(value: false);
+			effectNewGo.SetActive(false);
 		}
 	}
 }
