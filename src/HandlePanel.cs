@@ -80,8 +80,8 @@ public class HandlePanel : EffectWidget
     {
         Vector2 old_pos = Rect_P_Rocker.anchoredPosition;
         euler_y = UGUITools.GetAngleMin(Rect_P_Rocker.anchoredPosition + Vector2.up, Rect_P_Rocker.anchoredPosition, rect.anchoredPosition);
-        // Only the y angle is set, so x and z of moveEuler stay zero and the rotation is a pure turn
-        // about the vertical axis, offset by 90 degrees.
+        // Only the y angle is set, so x and z of moveEuler stay zero and the rotation is a pure
+        // turn about the vertical axis, offset by 90 degrees.
         moveEuler.y = euler_y - 90;
         Player_Orientation = Quaternion.Euler(moveEuler);
         OnMoveAngle?.Invoke(Player_Orientation);
